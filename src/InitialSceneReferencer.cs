@@ -1,0 +1,6 @@
+using UnityEngine;
+
+public class InitialSceneReferencer : MonoBehaviour
+{
+    public Texture[] textures;
+}

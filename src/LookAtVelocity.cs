@@ -1,0 +1,11 @@
+using UnityEngine;
+
+public class LookAtVelocity : MonoBehaviour
+{
+    public Rigidbody rb;
+
+    private void Start()
+    {
+        transform.rotation = Quaternion.LookRotation(rb.velocity);
+    }
+}

@@ -1,0 +1,14 @@
+using UnityEngine;
+
+public class TargetBillboard : MonoBehaviour
+{
+    public Transform target;
+
+    void Update()
+    {
+        if (target != null)
+        {
+            transform.LookAt(target);
+        }
+    }
+}
