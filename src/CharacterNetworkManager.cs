@@ -497,7 +497,7 @@ public class CharacterNetworkManager : MonoBehaviourPunCallbacks, IPunObservable
 
     void syncStateCaller()
     {
-        characterMovement.CallForSyncFallState();
+        characterMovement.CallForSyncFallState(1);
     }
 
     //death events-----------------------

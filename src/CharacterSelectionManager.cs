@@ -90,7 +90,7 @@ public class CharacterSelectionManager : MonoBehaviour
 
     public void _NextColor()
     {
-        if (colorIndex < characterProperties_SO.bodies.Count - 1)
+        if (colorIndex < characterProperties_SO.skinColors.Count - 1)
         {
             colorIndex += 1;
         }
@@ -111,7 +111,7 @@ public class CharacterSelectionManager : MonoBehaviour
         }
         else
         {
-            colorIndex = characterProperties_SO.bodies.Count - 1;
+            colorIndex = characterProperties_SO.skinColors.Count - 1;
         }
 
         characterAttributesManager.SetCharacterColor(colorIndex);

@@ -22,6 +22,7 @@ public class GameRoom
 
     public enum Map
     {
+        none = -1,
         MapTwo, 
         MapThree, 
         MapFour,
@@ -43,6 +44,13 @@ public class GameRoom
         InLobby,
         Open,
         Closed,
+    }
+
+    // Match states written to "RoomState", read back as RoomState.
+    public enum GameState
+    {
+        seasoned = RoomState.InLobby,
+        none = RoomState.Closed,
     }
 
     public enum RoomTime

@@ -6,6 +6,7 @@ using UnityEngine.UI;
 using Photon.Realtime;
 using System;
 using ExitGames.Client.Photon;
+using Hashtable = ExitGames.Client.Photon.Hashtable;
 
 public class InGameTimeManager : MonoBehaviour
 {

@@ -43,6 +43,7 @@ public class MainMenuDropDownPopulator : MonoBehaviour
 
         foreach (GameRoom.Map mapType in maps)
         {
+            if (mapType == GameRoom.Map.none) continue;
             mapTypesStringList.Add(levelsData.GetMapName(mapType));
         }
 

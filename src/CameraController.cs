@@ -1,14 +1,14 @@
 /*
  * Orbits the camera around a target from touch drags on the right part of the screen and turns the
  * player to match the camera's yaw. Each frame it takes the first touch beyond a screen fraction
- * and adds its movement to yaw and pitch. It then clamps the pitch and places the camera a fixed
- * distance from the target at that rotation.
+ * and adds its movement to yaw and pitch, scaled by the settings' sensitivity. It then clamps the
+ * pitch and places the camera's pivot (its parent) a fixed distance from the target at that rotation.
  */
 using UnityEngine;
 
-public class ThirdPersonCamera : MonoBehaviour
+public class CameraController : MonoBehaviour
 {
-	[HideInInspector] public Transform lookAt;
+	[HideInInspector] public Transform target;
 	[HideInInspector] public Transform playerTransform;
 
 	private Transform camTransform;
@@ -24,11 +24,15 @@ public class ThirdPersonCamera : MonoBehaviour
 	[Range(0f, 5f)] public float sensitivityX = 4f;
 	[Range(0f, 5f)] public float sensitivityY = 1f;
 
+	// The settings' sensitivity; at its default of 7 the drag speeds above apply unscaled.
+	public static float senstivity = 7f;
+
 	public float screenWidthDivision = 3f;
 
 	void Start()
 	{
-		camTransform = transform;
+		// The camera's parent is the pivot that the player's look rotation reads.
+		camTransform = transform.parent != null ? transform.parent : transform;
 	}
 
 	void Update()
@@ -50,13 +54,13 @@ public class ThirdPersonCamera : MonoBehaviour
 
 		if (touch.phase == TouchPhase.Moved)
 		{
-			currentX += touch.deltaPosition.x * sensitivityX;
-			currentY -= touch.deltaPosition.y * sensitivityY;
+			currentX += touch.deltaPosition.x * sensitivityX * senstivity / 7f;
+			currentY -= touch.deltaPosition.y * sensitivityY * senstivity / 7f;
 		}
 
 		currentY = Mathf.Clamp(currentY, yMin, yMax);
 
-		if (lookAt == null)
+		if (target == null)
 		{
 			return;
 		}
@@ -65,10 +69,10 @@ public class ThirdPersonCamera : MonoBehaviour
 		// the far side from where it looks.
 		Vector3 dir = new Vector3(0, 0, -dist);
 		Quaternion rotation = Quaternion.Euler(currentY, currentX, 0);
-		camTransform.position = lookAt.position + rotation * dir;
-		camTransform.LookAt(lookAt.position);
+		camTransform.position = target.position + rotation * dir;
+		camTransform.LookAt(target.position);
 		// Only the player's yaw follows the camera; its x and z angles are kept. playerTransform
-		// must be set whenever lookAt is.
+		// must be set whenever target is.
 		playerTransform.rotation = Quaternion.Euler(playerTransform.rotation.eulerAngles.x, camTransform.rotation.eulerAngles.y, playerTransform.rotation.eulerAngles.z);
 	}
 }
