@@ -342,9 +342,9 @@ public static class MapScene
         Ground = MapKit.Block("Ground", world.transform, new Vector3(layout.groundCenterX(), -layout.groundSize.y / 2f, 0f), layout.groundSize, MatchLayers.Ground, MatchAssets.Lit("Grass"));
         Ground.AddComponent<WalkSurfaceTypeDefiner>().surfaceType = WalkSurfaceTypeDefiner.SurfaceType.grass;
 
-        // a raised wooden deck (steps up 0.5) and a house of walls around the layout's house spot
+        // a raised wooden deck (its top 0.3 above the ground) and a house of walls around the layout's house spot
         Vector3 h = layout.housePosition;
-        GameObject deck = MapKit.Block("WoodDeck", world.transform, h + new Vector3(0f, -0.75f, 0f), new Vector3(8f, 1.5f, 8f), MatchLayers.Ground, MatchAssets.Lit("Wood"));
+        GameObject deck = MapKit.Block("WoodDeck", world.transform, h + new Vector3(0f, -0.45f, 0f), new Vector3(8f, 1.5f, 8f), MatchLayers.Ground, MatchAssets.Lit("Wood"));
         deck.AddComponent<WalkSurfaceTypeDefiner>().surfaceType = WalkSurfaceTypeDefiner.SurfaceType.wood;
         if (!layout.tutorial)
         {
@@ -356,7 +356,7 @@ public static class MapScene
         }
 
         // the floor inside the house reflects (InGameQuality removes it without environment reflections)
-        GameObject mirror = MapKit.Obj("ReflectiveFloor", world.transform, h + new Vector3(0f, 0.01f, 0f), MatchLayers.Ground);
+        GameObject mirror = MapKit.Obj("ReflectiveFloor", world.transform, h + new Vector3(0f, 0.31f, 0f), MatchLayers.Ground);
         mirror.transform.localScale = new Vector3(7f, 0.01f, 7f);
         MapKit.Mesh(mirror, MatchAssets.Lit("Mirror"));
         mirror.AddComponent<PlanarRealtimeReflection>();
