@@ -24,6 +24,8 @@ public static class MatchPrefabs
 
     // Player prefab layout (before SkinInterpolation detaches the skin on Awake).
     public const float PlayerHeight = 1.8f, PlayerRadius = 0.3f;
+    // Heavy enough that the jetpack's thrust (CharacterMovement) climbs, then hovers.
+    public const float PlayerMass = 2.5f;
 
     internal static void Create()
     {
@@ -195,7 +197,7 @@ public static class MatchPrefabs
         e.explosionRaycastFilter = MatchLayers.ExplosionSight;
         e.effectRadius = 6f;
         e.explosionRadius = 6f;
-        e.explosionForce = 900f;
+        e.explosionForce = 1500f;
         e.upwardsModifier = 2f;
         e.audioSource = Audio(go, MatchAssets.Clip("ImpulseSound"));
         go.AddComponent<ParticleSystem>().Play();
@@ -350,7 +352,7 @@ public static class MatchPrefabs
         root.tag = "Player";
         PhotonView view = View(root);
         Rigidbody rb = root.AddComponent<Rigidbody>();
-        rb.mass = 1f;
+        rb.mass = PlayerMass;
         rb.interpolation = RigidbodyInterpolation.Interpolate;
         CapsuleCollider body = root.AddComponent<CapsuleCollider>();
         body.radius = PlayerRadius;

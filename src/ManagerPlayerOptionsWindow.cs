@@ -1,7 +1,7 @@
 /*
  * A pop-up panel for acting on one lobby player. Awake caches the first child as the window and
- * hides it, and the kick button closes actionPlayer's connection through PhotonNetwork and hides
- * the panel again. FindPlayerByActorNumber searches the spawner's avatar slots for the player with
+ * hides it, a player's name button opens it for that player, and the kick button closes
+ * actionPlayer's connection through PhotonNetwork and hides the panel again. FindPlayerByActorNumber searches the spawner's avatar slots for the player with
  * a given actor number.
  */
 using UnityEngine;
@@ -31,7 +31,9 @@ public class ManagerPlayerOptionsWindow : MonoBehaviour
 
     public void PlayerNameButtonHit(int actorNumber)
     {
-        
+        playerAvatar = FindPlayerByActorNumber(actorNumber);
+        actionPlayer = playerAvatar.player;
+        ShowWindow(true);
     }
 
     public void _KickPlayer_Button()
