@@ -11,6 +11,7 @@ public static class Host
     {
         EngineHost.RegisterScene(InitialSceneName, BuildInitialScene);
         EngineHost.RegisterScene("MainMenu", MenuScene.Build);
+        MapScene.Register();
     }
 
     public static void Start()

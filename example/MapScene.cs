@@ -35,7 +35,7 @@ public static class MapScene
     public static readonly Dictionary<string, Button> Buttons = new Dictionary<string, Button>();
     // Scenery running the game's scene behaviours, by the behaviour's class name (AxisRotator,
     // StageLightMotion, CloudGenerator, MatTexMover, RawImageScroller, BoundsChecker, Camrend,
-    // ScreenPlane, IntervalSoundPlayer, CustomBoxCollider, CloseRangeChecker, ObjectReflectionSetting,
+    // ScreenPlane, IntervalSoundPlayer, CustomBoxCollider, CloseRangeChecker, LaunchArcRenderer, ObjectReflectionSetting,
     // PlanarRealtimeReflection, ButtonAnimationManager, ButtonMouseDown).
     public static readonly Dictionary<string, GameObject> Scenery = new Dictionary<string, GameObject>();
 
@@ -515,6 +515,15 @@ public static class MapScene
         checker.playerIsCloseEvent = new UnityEvent();
         checker.playerIsCloseEvent.AddPersistentListener(chime, "Play");
         Scenery["CloseRangeChecker"] = near;
+
+        // a painted launch arc over the yard
+        GameObject arc = MapKit.Obj("LaunchArc", root.transform, new Vector3(-10f, 0.1f, -10f), MatchLayers.Effects);
+        arc.AddComponent<LineRenderer>();
+        LaunchArcRenderer launch = arc.AddComponent<LaunchArcRenderer>();
+        launch.velocity = 10f;
+        launch.angle = 45f;
+        launch.maxDistance = 10f;
+        Scenery["LaunchArcRenderer"] = arc;
 
         // shiny props whose shaders follow the object-reflection setting
         GameObject shiny = MapKit.Obj("ShinyProps", root.transform, new Vector3(-6f, 0f, -8f), MatchLayers.Baked);

@@ -106,21 +106,25 @@ namespace UnityEngine.EventSystems
     public interface IPointerUpHandler : IEventSystemHandler { void OnPointerUp(PointerEventData eventData); }
     public interface IPointerClickHandler : IEventSystemHandler { void OnPointerClick(PointerEventData eventData); }
 
-    // Host side: plays a pointer pressing and releasing a UI object, as the EventSystem would.
+    // Host side: plays a pointer pressing and releasing a UI object, as the EventSystem would: only
+    // an active object receives it.
     public static class Pointer
     {
         public static void Down(GameObject target)
         {
+            if (!target.activeInHierarchy) return;
             foreach (IPointerDownHandler h in target.GetComponents<IPointerDownHandler>()) h.OnPointerDown(new PointerEventData());
         }
 
         public static void Up(GameObject target)
         {
+            if (!target.activeInHierarchy) return;
             foreach (IPointerUpHandler h in target.GetComponents<IPointerUpHandler>()) h.OnPointerUp(new PointerEventData());
         }
 
         public static void Click(GameObject target)
         {
+            if (!target.activeInHierarchy) return;
             Down(target);
             Up(target);
             foreach (IPointerClickHandler h in target.GetComponents<IPointerClickHandler>()) h.OnPointerClick(new PointerEventData());
