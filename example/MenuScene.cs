@@ -57,10 +57,10 @@ public static class MenuScene
         lookTarget.SetParent(Character.transform, false);
         lookTarget.localPosition = new Vector3(0f, 1.2f, 0f);
         cameraController.target = lookTarget;
-        GameObject floorCanvas = UI("FloorCanvas", Character.transform);
+        GameObject floorCanvas = MapKit.UI("FloorCanvas", Character.transform);
         floorCanvas.AddComponent<UnityEngine.Canvas>();
-        TextMeshProUGUI floorName = UI("PlayerName", floorCanvas.transform).AddComponent<TextMeshProUGUI>();
-        Image floorRank = Img(floorCanvas.transform, "RankImage");
+        TextMeshProUGUI floorName = MapKit.UI("PlayerName", floorCanvas.transform).AddComponent<TextMeshProUGUI>();
+        Image floorRank = MapKit.Img(floorCanvas.transform, "RankImage");
 
         var selectionGo = new GameObject("CharacterSelectionManager");
         CharacterSelectionManager selection = selectionGo.AddComponent<CharacterSelectionManager>();
@@ -141,9 +141,9 @@ public static class MenuScene
         tips.url = "https://onedrive.live.com/download?cid=YOUR_CID&resid=YOUR_TIPS_RESID&authkey=YOUR_AUTHKEY";
 
         // ---- the canvas ----
-        Canvas = UI("Canvas", null);
+        Canvas = MapKit.UI("Canvas", null);
         Canvas.AddComponent<UnityEngine.Canvas>();
-        Transform holder = UI("MenuScreens", Canvas.transform).transform;
+        Transform holder = MapKit.UI("MenuScreens", Canvas.transform).transform;
         screens.MenuScreensHolder = holder;
 
         // Create / join
@@ -168,7 +168,7 @@ public static class MenuScene
         // Select room
         GameObject selectRoom = MakeScreen(holder, "SelectRoomScreen");
         screens.SelectRoomScreen = selectRoom;
-        roomList.listHolder = UI("RoomList", UI("ScrollView", selectRoom.transform).transform).transform;
+        roomList.listHolder = MapKit.UI("RoomList", MapKit.UI("ScrollView", selectRoom.transform).transform).transform;
         MakeButton(selectRoom.transform, "QuickPlay", events, "_QuickPlay_Button");
         MakeButton(selectRoom.transform, "Refresh", events, "_Reconnect_Button");
         MakeButton(selectRoom.transform, "Back", events, "_SelectRoomBack_Button");
@@ -176,9 +176,9 @@ public static class MenuScene
         // Room lobby
         GameObject lobby = MakeScreen(holder, "RoomLobbyScreen");
         screens.RoomLobbyScreen = lobby;
-        events.roomNameTxt = Label(lobby.transform, "RoomName", "");
-        events.mapImage = Img(lobby.transform, "MapImage");
-        GameObject admin = UI("AdminUI", lobby.transform);
+        events.roomNameTxt = MapKit.Label(lobby.transform, "RoomName", "");
+        events.mapImage = MapKit.Img(lobby.transform, "MapImage");
+        GameObject admin = MapKit.UI("AdminUI", lobby.transform);
         events.AdminUI = admin;
         dropdowns.gameTypeDropDown = Drop(admin.transform, "GameTypeDropdown", events, "_OnSelectGameType");
         dropdowns.MapDropDown = Drop(admin.transform, "MapDropdown", events, "_OnSelectMap");
@@ -186,7 +186,7 @@ public static class MenuScene
         dropdowns.TimeDropDown = Drop(admin.transform, "TimeDropdown", events, "_OnSelectTime");
         dropdowns.LivesDropDown = Drop(admin.transform, "LivesDropdown", events, "_OnSelectLives");
         MakeButton(admin.transform, "StartMatch", events, "_StartMatch");
-        GameObject slave = UI("SlaveUI", lobby.transform);
+        GameObject slave = MapKit.UI("SlaveUI", lobby.transform);
         events.SlaveUI = slave;
         events.gameTypeText = Info(slave.transform, "GameType");
         events.mapText = Info(slave.transform, "Map");
@@ -195,24 +195,24 @@ public static class MenuScene
         events.livesText = Info(slave.transform, "Lives");   // its parent is shown for types with lives
         events.ChangeTeamButton = MakeButton(lobby.transform, "ChangeTeam", events, "_ChangeTeam_Button").gameObject;
         MakeButton(lobby.transform, "LeaveLobby", events, "_LeaveLobby");
-        playerList.listHolder = UI("PlayerList", lobby.transform).transform;
+        playerList.listHolder = MapKit.UI("PlayerList", lobby.transform).transform;
         playerList.PlayerListEntryPrefab = PlayerEntryPrefab();
-        Transform nameButtons = UI("PlayerNameButtons", lobby.transform).transform;
+        Transform nameButtons = MapKit.UI("PlayerNameButtons", lobby.transform).transform;
         spawner.playerNameButtonHolder = nameButtons;
         for (int i = 0; i < LobbySlots; i++)
         {
-            GameObject nb = UI("PlayerNameButton" + i, nameButtons);
+            GameObject nb = MapKit.UI("PlayerNameButton" + i, nameButtons);
             nb.AddComponent<Image>();
             nb.AddComponent<Button>();                                   // the spawner adds its listener
-            UI("Name", nb.transform).AddComponent<TextMeshProUGUI>();    // child 0
-            Img(nb.transform, "RankIcon");                              // child 1
+            MapKit.UI("Name", nb.transform).AddComponent<TextMeshProUGUI>();    // child 0
+            MapKit.Img(nb.transform, "RankIcon");                              // child 1
             nb.SetActive(false);
         }
-        GameObject optionsGo = UI("ManagerPlayerOptionsWindow", lobby.transform);
+        GameObject optionsGo = MapKit.UI("ManagerPlayerOptionsWindow", lobby.transform);
         ManagerPlayerOptionsWindow options = optionsGo.AddComponent<ManagerPlayerOptionsWindow>();
         options.roomLobbyPlayerSpawner = spawner;
         spawner.managerPlayerOptionsWindow = options;
-        GameObject optionsWindow = UI("Window", optionsGo.transform);   // child 0
+        GameObject optionsWindow = MapKit.UI("Window", optionsGo.transform);   // child 0
         optionsWindow.AddComponent<Image>();
         MakeButton(optionsWindow.transform, "Kick", options, "_KickPlayer_Button");
         MakeButton(optionsWindow.transform, "Close", options, "ShowWindow", false);
@@ -243,12 +243,12 @@ public static class MenuScene
         // Customize controls: the on-screen controls laid out by ControlsMapper
         GameObject controls = MakeScreen(holder, "CustomizeControlsScreen");
         screens.CustomizeControlsScreen = controls;
-        Transform mapperHolder = UI("ControlsLayout", controls.transform).transform;
+        Transform mapperHolder = MapKit.UI("ControlsLayout", controls.transform).transform;
         mapper.mainHolderObject = mapperHolder;
         string[] controlNames = { "Joystick", "JumpButton", "ThrowButton", "MeleeButton", "JetpackButton", "InventoryButtons", "ChatButton" };
         for (int i = 0; i < controlNames.Length; i++)
         {
-            GameObject c = UI(controlNames[i], mapperHolder);
+            GameObject c = MapKit.UI(controlNames[i], mapperHolder);
             ((RectTransform)c.transform).anchoredPosition = new Vector2(200f + 150f * i, 150f);
             c.AddComponent<Image>();
             c.AddComponent<MapperButton>();
@@ -271,53 +271,53 @@ public static class MenuScene
         screens.PlayerInfoScreen = playerInfo;
         PlayerInfoScreenFiller filler = playerInfo.AddComponent<PlayerInfoScreenFiller>();   // fills when first shown
         filler.progressionData = progression;
-        filler.rankImage = Img(playerInfo.transform, "RankImage");
-        filler.levelAndRankName = Label(playerInfo.transform, "LevelAndRank", "");
-        filler.currentExpVsTotalExp = Label(playerInfo.transform, "Exp", "");
-        filler.expBarFiller = Img(UI("ExpBar", playerInfo.transform).transform, "Fill");
-        filler.kills = Label(playerInfo.transform, "Kills", "0");
-        filler.deaths = Label(playerInfo.transform, "Deaths", "0");
-        filler.matchesPlayed = Label(playerInfo.transform, "MatchesPlayed", "0");
-        filler.nailedIt = Label(playerInfo.transform, "NailedIt", "0");
+        filler.rankImage = MapKit.Img(playerInfo.transform, "RankImage");
+        filler.levelAndRankName = MapKit.Label(playerInfo.transform, "LevelAndRank", "");
+        filler.currentExpVsTotalExp = MapKit.Label(playerInfo.transform, "Exp", "");
+        filler.expBarFiller = MapKit.Img(MapKit.UI("ExpBar", playerInfo.transform).transform, "Fill");
+        filler.kills = MapKit.Label(playerInfo.transform, "Kills", "0");
+        filler.deaths = MapKit.Label(playerInfo.transform, "Deaths", "0");
+        filler.matchesPlayed = MapKit.Label(playerInfo.transform, "MatchesPlayed", "0");
+        filler.nailedIt = MapKit.Label(playerInfo.transform, "NailedIt", "0");
         MakeButton(playerInfo.transform, "Customize", events, "_CustomizeCharacter_Button");
         MakeButton(playerInfo.transform, "Back", events, "_PlayerInfoBack_Button");
 
         // ---- always-visible texts ----
-        events.onlinePlayerCount = Label(Canvas.transform, "OnlinePlayerCount", "");
-        GameObject fpsGo = UI("FPSDisplay", Canvas.transform);
-        fpsGo.AddComponent<FPSDisplay>().fpsText = Label(fpsGo.transform, "Text", "");
+        events.onlinePlayerCount = MapKit.Label(Canvas.transform, "OnlinePlayerCount", "");
+        GameObject fpsGo = MapKit.UI("FPSDisplay", Canvas.transform);
+        fpsGo.AddComponent<FPSDisplay>().fpsText = MapKit.Label(fpsGo.transform, "Text", "");
 
         // ---- match results and rank-up windows ----
         BuildMatchResults(progression);
 
         // ---- what's new ----
-        GameObject whatsNewGo = UI("WhatsNewWindow", Canvas.transform);
+        GameObject whatsNewGo = MapKit.UI("WhatsNewWindow", Canvas.transform);
         whatsNewGo.AddComponent<Image>();
         WhatsNew = whatsNewGo.AddComponent<WhatsNewWindow>();
-        Label(whatsNewGo.transform, "Info", "What's new");
+        MapKit.Label(whatsNewGo.transform, "Info", "What's new");
         MakeButton(whatsNewGo.transform, "Close", WhatsNew, "HideWindow");
         whatsNewGo.SetActive(false);
 
         // ---- overlays ----
-        Transform overlayHolder = UI("Overlays", Canvas.transform).transform;
+        Transform overlayHolder = MapKit.UI("Overlays", Canvas.transform).transform;
         overlays.connectingOverlayScreen = Overlay(overlayHolder, "ConnectingOverlay", "Connecting", true);
         overlays.loadingOverlayScreen = Overlay(overlayHolder, "LoadingOverlay", "Loading", true);
         GameObject loadingContainer = overlays.loadingOverlayScreen.mainContainerObject;
-        overlays.loadingScreenImage = Img(loadingContainer.transform, "LoadingScreenImage");
-        tips.tipText = Label(loadingContainer.transform, "Tip", "Tip : ");
+        overlays.loadingScreenImage = MapKit.Img(loadingContainer.transform, "LoadingScreenImage");
+        tips.tipText = MapKit.Label(loadingContainer.transform, "Tip", "Tip : ");
         overlays.disconnectedOverlayScreen = Overlay(overlayHolder, "DisconnectedOverlay", "", false);
         overlays.ReconnectPanelOverlayScreen = Overlay(overlayHolder, "ReconnectPanel", "Trying to reconnect", true);
         MakeButton(overlays.ReconnectPanelOverlayScreen.mainContainerObject.transform, "Reconnect", events, "_Reconnect_Button");
         overlays.TutorialOverlayScreen = Overlay(overlayHolder, "TutorialOverlay", "Loading the tutorial", true);
 
         // ---- the OK window (last, on top) ----
-        GameObject okGo = UI("OkWindow", Canvas.transform);
+        GameObject okGo = MapKit.UI("OkWindow", Canvas.transform);
         okGo.AddComponent<Image>();
         OkWindow ok = okGo.AddComponent<OkWindow>();
-        ok.msgText = Label(okGo.transform, "Message", "");
+        ok.msgText = MapKit.Label(okGo.transform, "Message", "");
         ok.okButton = MakeButton(okGo.transform, "Ok", ok, "_Ok_Button");
-        ok.button_1 = TwoChoiceButton(okGo.transform, "Button1");
-        ok.button_2 = TwoChoiceButton(okGo.transform, "Button2");
+        ok.button_1 = MapKit.ChoiceButton(okGo.transform, "Button1");
+        ok.button_2 = MapKit.ChoiceButton(okGo.transform, "Button2");
         okGo.SetActive(false);
         events.okWindow = ok;
         overlays.okWindow = ok;
@@ -425,24 +425,24 @@ public static class MenuScene
 
     static GameObject RoomButtonPrefab(LevelsData_SO levels)
     {
-        GameObject go = UI("RoomListButton", null);
+        GameObject go = MapKit.UI("RoomListButton", null);
         go.AddComponent<Image>();
         go.AddComponent<Button>();
         RoomListItem item = go.AddComponent<RoomListItem>();
         item.levelsData = levels;
-        item.roomName = Label(go.transform, "RoomName", "");
-        item.gameType = Label(go.transform, "GameType", "");
-        item.map = Label(go.transform, "Map", "");
-        item.playerCount = Label(go.transform, "PlayerCount", "");
-        item.roomState = Label(go.transform, "RoomState", "");
+        item.roomName = MapKit.Label(go.transform, "RoomName", "");
+        item.gameType = MapKit.Label(go.transform, "GameType", "");
+        item.map = MapKit.Label(go.transform, "Map", "");
+        item.playerCount = MapKit.Label(go.transform, "PlayerCount", "");
+        item.roomState = MapKit.Label(go.transform, "RoomState", "");
         return EngineHost.MakePrefab(go);
     }
 
     static GameObject PlayerEntryPrefab()
     {
-        GameObject go = UI("PlayerListEntry", null);
+        GameObject go = MapKit.UI("PlayerListEntry", null);
         go.AddComponent<Image>();
-        go.AddComponent<PlayerListItem>().playerName = Label(go.transform, "PlayerName", "");
+        go.AddComponent<PlayerListItem>().playerName = MapKit.Label(go.transform, "PlayerName", "");
         return EngineHost.MakePrefab(go);
     }
 
@@ -452,8 +452,8 @@ public static class MenuScene
     {
         var pages = new SettingsPagesHandler
         {
-            settingsPagesHolder = UI("Pages", screen).transform,
-            PageButtonsHolder = UI("PageButtons", screen).transform,
+            settingsPagesHolder = MapKit.UI("Pages", screen).transform,
+            PageButtonsHolder = MapKit.UI("PageButtons", screen).transform,
             activeSprite = new Sprite { name = "PageActive" },
             passiveSprite = new Sprite { name = "PagePassive" },
         };
@@ -479,12 +479,12 @@ public static class MenuScene
         Transform others = pages.OthersPage.Page_GO.transform;
         s.toggle_ShowFPS = MakeToggle(others, "ShowFPS", s, "_OnChange_ShowFPS");
         s.toggle_OnlinePlayerCount = MakeToggle(others, "OnlinePlayerCount", s, "_OnChange_OnlinePlayerCount");
-        s.toggle_ShowAds = MakeToggle(UI("AdsSetting", others).transform, "ShowAds", s, "_OnChange_ShowAds");   // its parent hides with adsSetting 0
+        s.toggle_ShowAds = MakeToggle(MapKit.UI("AdsSetting", others).transform, "ShowAds", s, "_OnChange_ShowAds");   // its parent hides with adsSetting 0
     }
 
     static SettingsPage Page(SettingsPagesHandler pages, string name, SettingsManager s, string handler)
     {
-        GameObject page = UI(name + "Page", pages.settingsPagesHolder);
+        GameObject page = MapKit.UI(name + "Page", pages.settingsPagesHolder);
         Button b = MakeButton(pages.PageButtonsHolder, name + "PageButton", s, handler);
         return new SettingsPage { Page_GO = page, ButtonImage = b.GetComponent<Image>() };
     }
@@ -493,92 +493,71 @@ public static class MenuScene
 
     static void BuildMatchResults(ProgressionInfo_SO progression)
     {
-        GameObject resultsGo = UI("MatchEndResults", Canvas.transform);
+        GameObject resultsGo = MapKit.UI("MatchEndResults", Canvas.transform);
         MatchEndResultsVisualiser v = resultsGo.AddComponent<MatchEndResultsVisualiser>();
         v.progressionData = progression;
-        GameObject window = UI("MatchResultWindow", resultsGo.transform);
+        GameObject window = MapKit.UI("MatchResultWindow", resultsGo.transform);
         window.AddComponent<Image>();
         v.matchResultWindow = window;
-        GameObject stats = UI("TextStats", window.transform);
+        GameObject stats = MapKit.UI("TextStats", window.transform);
         v.textStats = stats;
-        v.kills = Label(stats.transform, "Kills", "");
-        v.killsExp = Label(stats.transform, "KillsExp", "");
-        v.deaths = Label(stats.transform, "Deaths", "");
-        GameObject scoreRow = UI("Score", stats.transform);
-        v.score = Label(scoreRow.transform, "Value", "");
-        v.scoreExp = Label(scoreRow.transform, "Exp", "");
-        v.scoreMultiplierTxt = Label(scoreRow.transform, "Multiplier", "x 10").gameObject;
-        v.matchCompleted = Label(stats.transform, "MatchCompleted", "");
-        v.matchCompletedExp = Label(stats.transform, "MatchCompletedExp", "");
-        GameObject nailed = UI("NailedIt", stats.transform);
+        v.kills = MapKit.Label(stats.transform, "Kills", "");
+        v.killsExp = MapKit.Label(stats.transform, "KillsExp", "");
+        v.deaths = MapKit.Label(stats.transform, "Deaths", "");
+        GameObject scoreRow = MapKit.UI("Score", stats.transform);
+        v.score = MapKit.Label(scoreRow.transform, "Value", "");
+        v.scoreExp = MapKit.Label(scoreRow.transform, "Exp", "");
+        v.scoreMultiplierTxt = MapKit.Label(scoreRow.transform, "Multiplier", "x 10").gameObject;
+        v.matchCompleted = MapKit.Label(stats.transform, "MatchCompleted", "");
+        v.matchCompletedExp = MapKit.Label(stats.transform, "MatchCompletedExp", "");
+        GameObject nailed = MapKit.UI("NailedIt", stats.transform);
         v.nailedItMainTextObj = nailed;
-        v.nailedIt = Label(nailed.transform, "Value", "");
-        v.nailedItExp = Label(nailed.transform, "Exp", "");
-        v.totalExpEarned = Label(stats.transform, "TotalExpEarned", "");
+        v.nailedIt = MapKit.Label(nailed.transform, "Value", "");
+        v.nailedItExp = MapKit.Label(nailed.transform, "Exp", "");
+        v.totalExpEarned = MapKit.Label(stats.transform, "TotalExpEarned", "");
         stats.SetActive(false);
-        GameObject bar = UI("ProgressBar", window.transform);
+        GameObject bar = MapKit.UI("ProgressBar", window.transform);
         v.progressBarHolder = bar;
-        v.rankImage = Img(bar.transform, "RankImage");
-        v.levelAndRankName = Label(bar.transform, "LevelAndRank", "");
-        v.currentExpVsTotalExp = Label(bar.transform, "Exp", "");
-        v.expBarFiller = Img(bar.transform, "Fill");
+        v.rankImage = MapKit.Img(bar.transform, "RankImage");
+        v.levelAndRankName = MapKit.Label(bar.transform, "LevelAndRank", "");
+        v.currentExpVsTotalExp = MapKit.Label(bar.transform, "Exp", "");
+        v.expBarFiller = MapKit.Img(bar.transform, "Fill");
         bar.SetActive(false);
         MakeButton(window.transform, "CloseResults", window, "SetActive", "CloseMatchResults", false);
         window.SetActive(false);
 
-        GameObject rankGo = UI("RankUpgrade", Canvas.transform);
+        GameObject rankGo = MapKit.UI("RankUpgrade", Canvas.transform);
         RankUpgradeWindow rank = rankGo.AddComponent<RankUpgradeWindow>();
         v.rankUpgradeWindow = rank;
         rank.progressionData = progression;
-        GameObject rankWindow = UI("RankUpgradeWindow", rankGo.transform);
+        GameObject rankWindow = MapKit.UI("RankUpgradeWindow", rankGo.transform);
         rankWindow.AddComponent<Image>();
         rank.rankUpgradeWindowObject = rankWindow;
-        GameObject container = UI("Container", rankWindow.transform);
+        GameObject container = MapKit.UI("Container", rankWindow.transform);
         rank.mainContainerObject = container;
-        rank.prevRankImg = Img(container.transform, "PrevRank");
-        rank.currRankImg = Img(container.transform, "CurrRank");
-        rank.prevRankName = Label(container.transform, "PrevRankName", "");
-        rank.currRankName = Label(container.transform, "CurrRankName", "");
+        rank.prevRankImg = MapKit.Img(container.transform, "PrevRank");
+        rank.currRankImg = MapKit.Img(container.transform, "CurrRank");
+        rank.prevRankName = MapKit.Label(container.transform, "PrevRankName", "");
+        rank.currRankName = MapKit.Label(container.transform, "CurrRankName", "");
         MakeButton(container.transform, "Ok", rank, "_OkButton");
         rankWindow.SetActive(false);
     }
 
     // ---------------- helpers ----------------
 
-    static GameObject UI(string name, Transform parent)
-    {
-        var go = new GameObject(name, typeof(RectTransform));
-        if (parent != null) go.transform.SetParent(parent, false);
-        return go;
-    }
-
     static GameObject MakeScreen(Transform holder, string name)
     {
-        GameObject go = UI(name, holder);
+        GameObject go = MapKit.UI(name, holder);
         go.AddComponent<Image>();
         return go;   // left active, as authored; ScreensHandler shows one on Awake
-    }
-
-    static Text Label(Transform parent, string name, string text)
-    {
-        Text t = UI(name, parent).AddComponent<Text>();
-        t.text = text;
-        return t;
-    }
-
-    static Image Img(Transform parent, string name)
-    {
-        Image i = UI(name, parent).AddComponent<Image>();
-        i.sprite = new Sprite { name = name };
-        return i;
     }
 
     // A label and its value in their own row, so the row can be shown or hidden.
     static Text Info(Transform parent, string name)
     {
-        GameObject row = UI(name + "Info", parent);
-        Label(row.transform, "Label", name + " :");
-        return Label(row.transform, "Value", "");
+        GameObject row = MapKit.UI(name + "Info", parent);
+        MapKit.Label(row.transform, "Label", name + " :");
+        return MapKit.Label(row.transform, "Value", "");
     }
 
     static Transform Pose(Transform parent, string name, Vector3 position, Vector3 lookAt)
@@ -618,10 +597,10 @@ public static class MenuScene
 
     static Button MakeButton(Transform parent, string name, Object target, string handler, string key, params object[] args)
     {
-        GameObject go = UI(name, parent);
+        GameObject go = MapKit.UI(name, parent);
         go.AddComponent<Image>();
         Button b = go.AddComponent<Button>();
-        Label(go.transform, "Text", name);
+        MapKit.Label(go.transform, "Text", name);
         if (target != null)
         {
             b.onClick.AddPersistentListener(target, handler, args);
@@ -630,66 +609,53 @@ public static class MenuScene
         return b;
     }
 
-    // The OK window's choice buttons: their label is child 2.
-    static Button TwoChoiceButton(Transform parent, string name)
-    {
-        GameObject go = UI(name, parent);
-        go.AddComponent<Image>();
-        Button b = go.AddComponent<Button>();
-        Img(go.transform, "Background");
-        Img(go.transform, "Icon");
-        Label(go.transform, "Text", name);
-        go.SetActive(false);
-        return b;
-    }
-
     static InputField MakeInput(Transform parent, string name, Object target, string onEndEdit)
     {
-        GameObject go = UI(name, parent);
+        GameObject go = MapKit.UI(name, parent);
         go.AddComponent<Image>();
         InputField field = go.AddComponent<InputField>();
-        Label(go.transform, "Text", "");
-        Label(go.transform, "Placeholder", "Enter text...");
+        MapKit.Label(go.transform, "Text", "");
+        MapKit.Label(go.transform, "Placeholder", "Enter text...");
         if (target != null) field.onEndEdit.AddPersistentListener(target, onEndEdit);
         return field;
     }
 
     static Dropdown Drop(Transform parent, string name, Object target, string handler)
     {
-        GameObject go = UI(name, parent);
+        GameObject go = MapKit.UI(name, parent);
         go.AddComponent<Image>();
         Dropdown d = go.AddComponent<Dropdown>();
-        d.captionText = Label(go.transform, "Label", "");
+        d.captionText = MapKit.Label(go.transform, "Label", "");
         d.onValueChanged.AddPersistentListener(target, handler);
         return d;
     }
 
     static Slider MakeSlider(Transform parent, string name, float min, float max, Object target, string handler)
     {
-        GameObject go = UI(name + "Slider", parent);
+        GameObject go = MapKit.UI(name + "Slider", parent);
         Slider s = go.AddComponent<Slider>();
         s.minValue = min;
         s.maxValue = max;
-        Img(go.transform, "Fill");
+        MapKit.Img(go.transform, "Fill");
         s.onValueChanged.AddPersistentListener(target, handler);
         return s;
     }
 
     static Toggle MakeToggle(Transform parent, string name, Object target, string handler)
     {
-        GameObject go = UI(name + "Toggle", parent);
+        GameObject go = MapKit.UI(name + "Toggle", parent);
         Toggle t = go.AddComponent<Toggle>();
-        Img(go.transform, "Checkmark");
-        Label(go.transform, "Label", name);
+        MapKit.Img(go.transform, "Checkmark");
+        MapKit.Label(go.transform, "Label", name);
         t.onValueChanged.AddPersistentListener(target, handler);
         return t;
     }
 
     static OverlayScreen Overlay(Transform parent, string name, string message, bool dots)
     {
-        GameObject container = UI(name, parent);
+        GameObject container = MapKit.UI(name, parent);
         Image bg = container.AddComponent<Image>();
-        Text text = Label(container.transform, "Message", message);
+        Text text = MapKit.Label(container.transform, "Message", message);
         container.SetActive(false);   // shown by StartWithThisScreen or by fading in
         return new OverlayScreen
         {
