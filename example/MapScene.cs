@@ -481,6 +481,9 @@ public static class MapScene
         reflectionCam.AddComponent<Camrend>().cam = rc;
         Scenery["Camrend"] = reflectionCam;
 
+        // a low beam to walk under: CamLookAtPositioner keeps the camera's look-at point below it
+        MapKit.Block("LowBeam", root.transform, new Vector3(-10f, 2.4f, 10f), new Vector3(3f, 0.3f, 3f), MatchLayers.Baked, MatchAssets.Lit("Wood"));
+
         GameObject screenPlane = MapKit.Obj("ScreenPlane", root.transform);
         MapKit.Mesh(screenPlane, MatchAssets.Unlit("ScreenFx"));
         screenPlane.AddComponent<ScreenPlane>();
@@ -499,7 +502,9 @@ public static class MapScene
         CustomBoxCollider custom = box.AddComponent<CustomBoxCollider>();
         custom.objectToCheck = MainCamera.transform;
         custom.eventToCall = new UnityEvent();
-        custom.eventToCall.AddPersistentListener(ambience, "Play");
+        AudioSource gust = box.AddComponent<AudioSource>();   // a gust heard while the camera is in the box
+        gust.clip = MatchAssets.Clip("Gust");
+        custom.eventToCall.AddPersistentListener(gust, "Play");
         Scenery["CustomBoxCollider"] = box;
 
         // a jetpack stand in a corner: chimes when a player carrying a jetpack comes close

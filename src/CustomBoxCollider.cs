@@ -16,6 +16,11 @@ public class CustomBoxCollider : MonoBehaviour
 
 	private float checkInterval = 0.2f;
 
+	private void Awake()
+	{
+		StartCoroutine(CheckCollision());
+	}
+
 	private IEnumerator CheckCollision()
 	{
 		if (CheckBetween(objectToCheck.position.x, transform.position.x, transform.position.x + transform.localScale.x))
