@@ -93,8 +93,8 @@ public class CookingManager : MonoBehaviour
     {
         Debug.Log("exploded in hand");
 
-        throwItemManager.ThrowItem();
+        throwItemManager.ThrowItem();   // uses the item up
         currentTime = -9999f;
-        itemSelectionManager.ItemUsedOrDropped();
+        throwItemManager.CancelInvoke("ThrowItem");   // released just before: no second throw
     }
 }
