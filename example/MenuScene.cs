@@ -29,7 +29,7 @@ public static class MenuScene
         LevelsData_SO levels = LevelsTable();
         GameTypeProperties_SO gameTypes = Data.Load<GameTypeProperties_SO>("GameTypeData");
         ProgressionInfo_SO progression = ProgressTable();
-        CharacterProperties_SO characterTable = CharacterTable();
+        CharacterProperties_SO characterTable = MatchTables.Characters;
 
         // ---- camera and its poses (MainMenuCamera eases to them, MenuCameraController follows) ----
         var camGo = new GameObject("MenuCamera");
@@ -355,30 +355,6 @@ public static class MenuScene
         return progression;
     }
 
-    // The look table: heads 0-5 and bodies 0-4 as children of a skin template (their sibling
-    // indices pick the same children on every character's skin), 7 skin colours, 2 team colours.
-    public static CharacterProperties_SO CharacterTable()
-    {
-        CharacterProperties_SO table = ScriptableObject.CreateInstance<CharacterProperties_SO>();
-        table.name = "CharacterPropData";
-        table.heads = new List<Transform>();
-        table.bodies = new List<Transform>();
-        table.skinColors = new List<Material>();
-        table.teamColors = new List<TeamDefiner>();
-        var template = new GameObject("SkinTemplate");
-        foreach (Transform part in SkinParts(template.transform))
-        {
-            if (part.name.StartsWith("Head")) table.heads.Add(part);
-            else if (part.name.StartsWith("Body")) table.bodies.Add(part);
-        }
-        EngineHost.MakePrefab(template);
-        string[] colours = { "Grey", "Blue", "Red", "Green", "Yellow", "Black", "White" };
-        foreach (string c in colours) table.skinColors.Add(new Material(new Shader()) { name = "Skin" + c });
-        table.teamColors.Add(new TeamDefiner { teamName = "Blue", teamColorMaterial = new Material(new Shader()) { name = "TeamBlue", color = InfoContainer.color_TeamBlue } });
-        table.teamColors.Add(new TeamDefiner { teamName = "Red", teamColorMaterial = new Material(new Shader()) { name = "TeamRed", color = InfoContainer.color_TeamRed } });
-        return table;
-    }
-
     // Adds the "Model" child (child 0, with an Animator) holding the skin parts; returns it as the skinTransform.
     public static Transform AddSkin(Transform character, CharacterProperties_SO table)
     {
@@ -386,25 +362,9 @@ public static class MenuScene
         model.transform.SetParent(character, false);
         model.transform.SetSiblingIndex(0);
         model.AddComponent<Animator>();
-        SkinParts(model.transform);
+        new GameObject("Armature").transform.SetParent(model.transform, false);   // child 0, never recoloured
+        MatchTables.AddCharacterParts(model.transform);
         return model.transform;
-    }
-
-    // Child 0 is the armature (never recoloured); heads 1-6, bodies 7-11, each a skinned mesh.
-    static List<Transform> SkinParts(Transform parent)
-    {
-        var parts = new List<Transform>();
-        var armature = new GameObject("Armature");
-        armature.transform.SetParent(parent, false);
-        for (int i = 0; i < 11; i++)
-        {
-            var part = new GameObject(i < 6 ? "Head" + i : "Body" + (i - 6));
-            part.transform.SetParent(parent, false);
-            part.AddComponent<SkinnedMeshRenderer>();
-            part.SetActive(false);
-            parts.Add(part.transform);
-        }
-        return parts;
     }
 
     // ---------------- prefabs ----------------
