@@ -6,11 +6,10 @@ using CnControls;
 public class GhostModeController : MonoBehaviour
 {
     public float speed = 8f;
-    CameraController cameraController;
 
     void Start()
     {
-        cameraController = Camera.main.GetComponent<CameraController>();
+        CameraController cameraController = Camera.main.GetComponent<CameraController>();
         cameraController.target = transform;
         cameraController.playerTransform = transform;
     }
