@@ -149,6 +149,9 @@ public class MenuNetworkTests
         EngineHost.Step(6);
         Assert.True(PhotonNetwork.InRoom);
         Assert.Equal("Mine", PhotonNetwork.CurrentRoom.Name);
+        Assert.Equal(new[] { "Me", "Other" }, World.Find<PlayerListPopulator>().listHolder.GetComponentsInChildren<PlayerListItem>()
+            .Select(r => r.playerName.text).OrderBy(n => n));
+        Assert.Equal("", World.Errors());
     }
 
     [Fact]
@@ -297,19 +300,26 @@ public class MenuNetworkTests
         Assert.Equal(6, PhotonNetwork.CurrentRoom.MaxPlayers);
         Assert.Equal(4, Dropdowns.MaxPlayersDropDown.value);
         World.Click("_Ok_Button");
-        Dropdowns.MaxPlayersDropDown.value = 1;
-        Assert.Equal(3, PhotonNetwork.CurrentRoom.MaxPlayers);
+        Dropdowns.MaxPlayersDropDown.value = 6;
+        EngineHost.Step();
+        Assert.Equal(8, PhotonNetwork.CurrentRoom.MaxPlayers);
+        Assert.Equal("8", Events.MaxPlayersText.text);
     }
 
     [Fact]
     public void M9_NonMasterDropdownsFollowTheRoom()
     {
         World.Menu();
-        Room room = LobbyRoom("Theirs");
+        Room room = LobbyRoom("Theirs", max: 8);
         EngineHost.Step(2);
         PhotonNetwork.JoinRoom("Theirs");
         EngineHost.Step(2);
         Assert.False(Events.AdminUI.activeSelf);
+        Assert.Equal("Team Deathmatch | Map Three | 06 : 00 | 2 | 8", string.Join(" | ", Events.gameTypeText.text, Events.mapText.text,
+            Events.timeText.text, Events.livesText.text, Events.MaxPlayersText.text));
+        PhotonServer.SetMaxPlayers(room, 4);
+        Assert.Equal("4", Events.MaxPlayersText.text);
+        Assert.Equal(2, Dropdowns.MaxPlayersDropDown.value);
         PhotonServer.SetRoomProperties(room, new Hashtable { { "GameType", 5 }, { "Map", 2 }, { "RoomLives", 4 } });
         EngineHost.Step();
         Assert.Equal(5, Dropdowns.gameTypeDropDown.value);

@@ -132,10 +132,11 @@ namespace Photon.Pun
                 return;
             }
             if (!Net.link && !Net.connecting && !IsConnected) return;
+            bool inRoom = Net.room != null;
             Net.DropLink();
             Net.client.State = ClientState.Disconnected;
             Net.client.DisconnectedCause = DisconnectCause.DisconnectByClientLogic;
-            Net.Later(() => Net.Deliver(() => Net.Fire(c => c.OnDisconnected(DisconnectCause.DisconnectByClientLogic))));
+            Net.Later(() => Net.Deliver(() => Net.Disconnected(inRoom, DisconnectCause.DisconnectByClientLogic)));
         }
 
         // ---- lobby and rooms ----
@@ -436,6 +437,13 @@ namespace Photon.Pun
             session++;
         }
 
+        // A client that was in a room gets OnLeftRoom before OnDisconnected.
+        internal static void Disconnected(bool wasInRoom, DisconnectCause cause)
+        {
+            if (wasInRoom) Fire(c => c.OnLeftRoom());
+            Fire(c => c.OnDisconnected(cause));
+        }
+
         internal static bool CanMatchmake(string op)
         {
             if (link && room == null && !connecting && client.State != ClientState.Joining) return true;
@@ -483,8 +491,19 @@ namespace Photon.Pun
             client.State = ClientState.Joined;
             lastRoomName = r.Name;
             lastActor = local.ActorNumber;
+            // The join response carries the room's properties: read out before the join callbacks.
+            Hashtable properties = new Hashtable();
+            Merge(properties, r.CustomProperties);
+            properties[(byte)255] = r.MaxPlayers; // GamePropertyKey.MaxPlayers
+            Fire(c => c.OnRoomPropertiesUpdate(properties));
             if (created) Fire(c => c.OnCreatedRoom());
             Fire(c => c.OnJoinedRoom());
+        }
+
+        internal static void MaxPlayersChanged(Room r, byte maxPlayers)
+        {
+            r.maxPlayers = maxPlayers;
+            if (room == r) Fire(c => c.OnRoomPropertiesUpdate(new Hashtable { { (byte)255, maxPlayers } }));
         }
 
         internal static bool EnterOfflineRoom(string name, RoomOptions options)

@@ -2,7 +2,7 @@
 // PhotonServer is the small public API that the host and the tests use to play the other clients
 // and the server itself.
 //  - Remote actions (AddPlayer, RemovePlayer, RejoinPlayer, SetPlayerProperties,
-//    SetRoomProperties, SendRpc, DestroyObject, ForceDisconnect) reach the local client at once,
+//    SetRoomProperties, SetMaxPlayers, SendRpc, DestroyObject, ForceDisconnect) reach the local client at once,
 //    with the callbacks a real server would cause; while PhotonNetwork.IsMessageQueueRunning is
 //    false they are held and delivered at the first frame end after it is true again.
 //  - Instantiate (a remote client's network object) is created at once and returned.
@@ -140,6 +140,14 @@ namespace Photon.Pun
             });
         }
 
+        // As the master of that room: the new max players, then OnRoomPropertiesUpdate if the local client is in it.
+        public static void SetMaxPlayers(Room room, int maxPlayers)
+        {
+            if (room == null) { Debug.LogError("PhotonServer.SetMaxPlayers: no room."); return; }
+            if (room != Net.room) { Net.MaxPlayersChanged(room, (byte)maxPlayers); return; }
+            Net.Deliver(() => Net.MaxPlayersChanged(room, (byte)maxPlayers));
+        }
+
         // ---- players ----
 
         // A simulated player joins the local client's current room.
@@ -263,10 +271,11 @@ namespace Photon.Pun
         public static void ForceDisconnect(DisconnectCause cause)
         {
             if (Net.offline || (!Net.link && !Net.connecting)) return;
+            bool inRoom = Net.room != null;
             Net.DropLink();
             Net.client.State = ClientState.Disconnected;
             Net.client.DisconnectedCause = cause;
-            Net.Deliver(() => Net.Fire(c => c.OnDisconnected(cause)));
+            Net.Deliver(() => Net.Disconnected(inRoom, cause));
         }
 
         // ---- internals ----

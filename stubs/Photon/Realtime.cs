@@ -61,7 +61,7 @@ namespace Photon.Realtime
     {
         public bool RemovedFromList;
         protected string name;
-        protected byte maxPlayers;
+        protected internal byte maxPlayers;
         protected bool isOpen = true, isVisible = true;
         protected int playerCount;
         protected Hashtable customProperties = new Hashtable();
@@ -121,7 +121,18 @@ namespace Photon.Realtime
             if (options.CustomRoomPropertiesForLobby != null) PropertiesListedInLobby = (string[])options.CustomRoomPropertiesForLobby.Clone();
         }
 
-        public new byte MaxPlayers { get { return maxPlayers; } set { maxPlayers = value; } }
+        // Offline: set at once. Online: a room property change sent to the server; applied and
+        // OnRoomPropertiesUpdate on every client in the room, this one included, at the next frame end.
+        public new byte MaxPlayers
+        {
+            get { return maxPlayers; }
+            set
+            {
+                if (IsOffline) { maxPlayers = value; return; }
+                if (!Net.Linked || PhotonNetwork.CurrentRoom != this) { UnityEngine.Debug.LogWarning("Room.MaxPlayers: not in this room, not sent."); return; }
+                Net.Later(() => Net.Deliver(() => Net.MaxPlayersChanged(this, value)));
+            }
+        }
         public new bool IsOpen { get { return isOpen; } set { isOpen = value; } }
         public new bool IsVisible { get { return isVisible; } set { isVisible = value; } }
         public int EmptyRoomTtl { get; set; }
