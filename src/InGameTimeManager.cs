@@ -156,13 +156,17 @@ public class InGameTimeManager : MonoBehaviour
         loadingScreenImage.gameObject.SetActive(false);
     }
 
+    int assignedTeam;   // the local "team" property changes only when the server's update arrives
+
     void CheckAndAssignTeams() {
+        assignedTeam = (int)PhotonNetwork.LocalPlayer.CustomProperties["team"];
 
         if (InfoContainer.lateJoinToOpenRoom) {
             TeamManager.teamsEnabled = GameTypeData.GetGameTypeProperties((GameRoom.GameType)PhotonNetwork.CurrentRoom.CustomProperties["GameType"]).hasTeams;
 
             Hashtable teamProp = new Hashtable();
-            teamProp.Add("team", GetTeamToBalance());
+            assignedTeam = GetTeamToBalance();
+            teamProp.Add("team", assignedTeam);
             PhotonNetwork.LocalPlayer.SetCustomProperties(teamProp);
             Debug.Log("team Assigned !");
             
@@ -174,7 +178,7 @@ public class InGameTimeManager : MonoBehaviour
 
     void ShowTeamMessage() {
         if (TeamManager.teamsEnabled) {
-            int team = (int)PhotonNetwork.LocalPlayer.CustomProperties["team"];
+            int team = assignedTeam;
 
             InGameOverlayManager.instance.AssignedTeamOverlayScreen.shouldVisible = true;
             InGameOverlayManager.instance.AssignedTeamOverlayScreen.message = "You are in team " + ((team == 0) ? "Blue" : "Red");
@@ -184,7 +188,7 @@ public class InGameTimeManager : MonoBehaviour
 
     void TestInstantiation()
     {
-        int team = (int)PhotonNetwork.LocalPlayer.CustomProperties["team"];
+        int team = assignedTeam;
         object[] data = new object[] { PlayerPrefs.GetInt("head", 0), PlayerPrefs.GetInt("body", 0), PlayerPrefs.GetInt("color", 0), team, TeamManager.teamsEnabled, InfoContainer.MyUID };
         if (TeamManager.teamsEnabled)
         {

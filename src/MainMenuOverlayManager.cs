@@ -48,6 +48,7 @@ public class MainMenuOverlayManager : MonoBehaviour
         //All this complicated mess is to start the scene with the desired screen visible
         // Normal screens --> loadingScreen
         loadingScreenImage.gameObject.SetActive(false);
+        disconnectedOverlayScreen.message = InfoContainer.backToMenuReason.ToString();
         // Every case starts with one overlay fully shown and then clears shouldVisible, so from
         // the first frame the overlay is handed to the per-frame alpha update; every case except
         // none and the default also resets the reason, so opening the menu again does not repeat
@@ -91,8 +92,6 @@ public class MainMenuOverlayManager : MonoBehaviour
                 loadingOverlayScreen.shouldVisible = false;
                 break;
         }
-
-        disconnectedOverlayScreen.message = InfoContainer.backToMenuReason.ToString();
 
     }
 

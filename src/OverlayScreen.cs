@@ -28,6 +28,11 @@ public class OverlayScreen
             {
                 FadeToScreen();
             }
+            else if (currentAlpha > 0)
+            {
+                isVisible = true;       // partly faded in: fades out like a visible screen
+                FadeToTransparent();
+            }
         }
         else
         {

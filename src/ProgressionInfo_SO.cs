@@ -74,7 +74,7 @@ public class ProgressionInfo_SO : ScriptableObject
             }
         }
 
-        return rankAssignerList[0];
+        return rankAssignerList[rankAssignerList.Count - 1];
     }
 
     public int GetRankIndexAtLevel(int level)
@@ -87,6 +87,6 @@ public class ProgressionInfo_SO : ScriptableObject
             }
         }
 
-        return 0;
+        return rankAssignerList.Count - 1;
     }
 }

@@ -23,6 +23,7 @@ public class BackToMenuTests
         Assert.False(Ok.gameObject.activeSelf);
         Back(InfoContainer.BackToMenuReason.disconnected);
         Assert.Equal("You got disconnected in the last game", Ok.msgText.text);
+        Assert.Equal("disconnected", World.Find<MainMenuOverlayManager>().disconnectedOverlayScreen.message);
         Back(InfoContainer.BackToMenuReason.tooLate);
         Assert.StartsWith("It took you too long", Ok.msgText.text);
         Assert.Equal(InfoContainer.BackToMenuReason.none, InfoContainer.backToMenuReason);

@@ -29,6 +29,8 @@ public class G21_DataCalls
         Assert.Equal("Recruit", progression.GetRankDetailsAtLevel(4).rankName);
         Assert.Equal("Private", progression.GetRankDetailsAtLevel(5).rankName);
         Assert.Equal(1, progression.GetRankIndexAtLevel(9));
+        Assert.Equal("Major", progression.GetRankDetailsAtLevel(50).rankName);
+        Assert.Equal(6, progression.GetRankIndexAtLevel(60));
     }
 
     [Fact]

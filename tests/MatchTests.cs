@@ -40,6 +40,26 @@ public class MatchTests
         Assert.Equal("", World.Errors());
     }
 
+    // A late joiner whose own team (Blue) is not the smaller one is put in Red: told so, and spawned there.
+    [Fact]
+    public void G1_LateJoinerGetsTheSmallerTeam()
+    {
+        World.Menu();
+        PhotonNetwork.LocalPlayer.SetCustomProperties(new Hashtable { { "team", 0 } });
+        Room room = PhotonServer.OpenRoom("Late", 6, new Hashtable { { "GameType", (int)GameRoom.GameType.OpenTeamDeathmatch }, { "Map", 0 },
+            { "RoomState", (int)GameRoom.RoomState.Open }, { "RoomTime", 2 }, { "RoomLives", 1 }, { "StartTime", PhotonNetwork.Time - 20 } },
+            new[] { "GameType", "Map", "RoomState" }, playerCount: 0);
+        PhotonServer.AddPlayer(room, "Blue", Look(0, 77));
+        EngineHost.Step(2);
+        World.Click("_JoinMenu_Button");
+        Pointer.Click(World.Find<RoomListPopulator>().listHolder.GetComponentsInChildren<RoomListItem>().Single().gameObject);
+        Assert.True(EngineHost.RunUntil(() => World.LocalPlayer() != null, 5f));
+        Assert.Equal("You are in team Red", InGameOverlayManager.instance.AssignedTeamOverlayScreen.message);
+        CharacterNetworkManager me = World.LocalPlayer();
+        Assert.Equal(1, me.photonView.InstantiationData[3]);
+        Assert.Contains(MapScene.SpawnPoints.RedSpawnsHolder.Cast<Transform>(), t => Mathf.Abs(t.position.x - me.transform.position.x) < 0.5f);
+    }
+
     static bool NearSpawn(Vector3 p)
     {
         SpawnPointsManager spawns = MapScene.SpawnPoints;

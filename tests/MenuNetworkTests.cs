@@ -110,6 +110,8 @@ public class MenuNetworkTests
         EngineHost.Step(4);
         Assert.True(PhotonNetwork.InLobby);
         Assert.False(overlays.connectingOverlayScreen.shouldVisible);
+        EngineHost.RunFor(1f);
+        Assert.False(overlays.connectingOverlayScreen.mainContainerObject.activeSelf);
         Assert.True(Screens.EnterYourNameScreen.activeSelf);
         Assert.Equal(1, PlayerPrefs.GetInt("madeCharacter", 0));
 
