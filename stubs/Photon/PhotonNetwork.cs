@@ -18,7 +18,6 @@ namespace Photon.Pun
         public static bool IsMessageQueueRunning { get; set; } = true;
         public static LoadBalancingClient NetworkingClient { get { return Net.client; } }
         public static ServerSettings PhotonServerSettings { get { return Net.settings; } }
-        public static ClientState NetworkClientState { get { return Net.client.State; } }
 
         public static Player LocalPlayer { get { return Net.local; } }
         public static string NickName { get { return Net.local.NickName; } set { Net.local.NickName = value; } }
@@ -67,7 +66,7 @@ namespace Photon.Pun
         }
 
         public static double Time { get { return Net.everConnected ? 1000.0 + UnityEngine.Time.time : 0.0; } }
-        public static int GetPing() { return Net.link ? PhotonServer.Ping : 0; }
+        public static int GetPing() { return 0; }
         public static int CountOfPlayers { get { return PhotonServer.CountOfPlayers; } }
         public static void SendAllOutgoingCommands() { }
 
@@ -195,20 +194,6 @@ namespace Photon.Pun
             return true;
         }
 
-        public static bool JoinRandomRoom()
-        {
-            if (Net.offline) return Net.EnterOfflineRoom(null, null);
-            if (!Net.CanMatchmake("JoinRandomRoom")) return false;
-            Net.client.State = ClientState.Joining;
-            Net.Later(() =>
-            {
-                foreach (Room r in PhotonServer.rooms.Values)
-                    if (r.IsOpen && r.IsVisible && (r.MaxPlayers == 0 || r.PlayerCount + r.inactive.Count < r.MaxPlayers)) { Net.ServerJoin(r.Name, 0); return; }
-                Net.Deliver(() => { Net.BackOnMaster(); Net.Fire(c => c.OnJoinRandomFailed(32760, "No match found")); });
-            });
-            return true;
-        }
-
         public static bool LeaveRoom(bool becomeInactive = true)
         {
             Room r = Net.room;
@@ -282,8 +267,6 @@ namespace Photon.Pun
             if (targetPlayer != Net.local && !IsMasterClient) { Debug.LogError("DestroyPlayerObjects() failed, cause players can only destroy their own GameObjects. A Master Client can destroy anyone's."); return; }
             Net.DestroyObjectsOf(targetPlayer);
         }
-
-        public static PhotonView GetPhotonView(int viewID) { return Net.FindView(viewID); }
     }
 
     // The local client's state, the frame hook and the callback dispatch behind PhotonNetwork.

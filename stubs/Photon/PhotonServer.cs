@@ -42,7 +42,6 @@ namespace Photon.Pun
 
         internal static readonly Dictionary<string, Room> rooms = new Dictionary<string, Room>();
         internal static readonly Dictionary<string, string> lobbySent = new Dictionary<string, string>();
-        static int countOverride = -1;
 
         // Every RPC the local client sent while online (any target).
         public static readonly List<SentRpc> SentRpcs = new List<SentRpc>();
@@ -52,24 +51,18 @@ namespace Photon.Pun
         // false: connecting fails at the next frame end with OnDisconnected(ConnectFailCause).
         public static bool ConnectionPossible = true;
         public static DisconnectCause ConnectFailCause = DisconnectCause.ExceptionOnConnect;
-        public static int Ping = 30;
 
-        // Players on the server: the local client plus every simulated player in a room. Set it to
-        // a number to fix it; set -1 to count again.
+        // Players on the server: the local client plus every simulated player in a room.
         public static int CountOfPlayers
         {
             get
             {
-                if (countOverride >= 0) return countOverride;
                 int n = Net.link || Net.offline ? 1 : 0;
                 foreach (Room r in rooms.Values)
                     foreach (Player p in r.Players.Values) if (!p.IsLocal) n++;
                 return n;
             }
-            set { countOverride = value; }
         }
-
-        public static IEnumerable<Room> Rooms { get { return new List<Room>(rooms.Values); } }
 
         public static Room FindRoom(string name)
         {
@@ -86,8 +79,6 @@ namespace Photon.Pun
             SentRpcs.Clear();
             ConnectionPossible = true;
             ConnectFailCause = DisconnectCause.ExceptionOnConnect;
-            Ping = 30;
-            countOverride = -1;
             Net.ResetAll();
         }
 
@@ -227,34 +218,6 @@ namespace Photon.Pun
         {
             object[] copy = args == null ? new object[0] : (object[])args.Clone();
             Net.Deliver(() => Rpc.Execute(view, methodName, copy, sender));
-        }
-
-        // Runs OnPhotonSerializeView writing on the view's observed components (all IPunObservable
-        // components when none are listed) and returns what they wrote.
-        public static object[] SerializeView(PhotonView view)
-        {
-            var stream = new PhotonStream(true, null);
-            foreach (IPunObservable o in Observers(view)) o.OnPhotonSerializeView(stream, new PhotonMessageInfo(view.Owner, (int)(PhotonNetwork.Time * 1000), view));
-            return stream.ToArray();
-        }
-
-        // Feeds data from the view's owner to its observed components, reading.
-        public static void DeliverSerializedView(PhotonView view, object[] data)
-        {
-            Net.Deliver(() =>
-            {
-                if (view == null) return;
-                var stream = new PhotonStream(false, data);
-                foreach (IPunObservable o in Observers(view)) o.OnPhotonSerializeView(stream, new PhotonMessageInfo(view.Owner, (int)(PhotonNetwork.Time * 1000), view));
-            });
-        }
-
-        static List<IPunObservable> Observers(PhotonView view)
-        {
-            var list = new List<IPunObservable>();
-            foreach (Component c in view.ObservedComponents) if (c is IPunObservable o && c != null) list.Add(o);
-            if (list.Count == 0) list.AddRange(view.GetComponents<IPunObservable>());
-            return list;
         }
 
         // ---- the local client's connection ----

@@ -29,9 +29,6 @@ namespace Photon.Pun
         public bool destroyIfNoOwner;
         public List<Component> ObservedComponents = new List<Component>();
 
-        public int OwnerActorNr { get { return Owner != null ? Owner.ActorNumber : 0; } }
-        public bool IsRoomView { get { return Owner == null; } }
-
         // Mine: owned by the local player, offline, a scene view on the master, or the master
         // taking over for an owner who is no longer in the room.
         public bool IsMine
@@ -143,7 +140,6 @@ namespace Photon.Pun
         public virtual void OnEnable() { PhotonNetwork.AddCallbackTarget(this); }
         public virtual void OnDisable() { PhotonNetwork.RemoveCallbackTarget(this); }
 
-        public virtual void OnConnected() { }
         public virtual void OnConnectedToMaster() { }
         public virtual void OnDisconnected(DisconnectCause cause) { }
         public virtual void OnJoinedLobby() { }
@@ -153,7 +149,6 @@ namespace Photon.Pun
         public virtual void OnCreateRoomFailed(short returnCode, string message) { }
         public virtual void OnJoinedRoom() { }
         public virtual void OnJoinRoomFailed(short returnCode, string message) { }
-        public virtual void OnJoinRandomFailed(short returnCode, string message) { }
         public virtual void OnLeftRoom() { }
         public virtual void OnPlayerEnteredRoom(Player newPlayer) { }
         public virtual void OnPlayerLeftRoom(Player otherPlayer) { }
@@ -176,7 +171,6 @@ namespace Photon.Pun
         }
 
         public double SentServerTime { get { return (uint)timeInt / 1000.0; } }
-        public int SentServerTimestamp { get { return timeInt; } }
         public override string ToString() { return "[PhotonMessageInfo: Sender='" + Sender + "' Senttime=" + SentServerTime + "]"; }
     }
 
@@ -193,7 +187,6 @@ namespace Photon.Pun
         }
 
         public bool IsWriting { get; private set; }
-        public bool IsReading { get { return !IsWriting; } }
         public int Count { get { return data.Count; } }
 
         public void SendNext(object obj)
@@ -207,9 +200,6 @@ namespace Photon.Pun
             if (IsWriting) { Debug.LogError("Error: you cannot read this stream that you are writing!"); return null; }
             return readIndex < data.Count ? data[readIndex++] : null;
         }
-
-        public object PeekNext() { return IsWriting || readIndex >= data.Count ? null : data[readIndex]; }
-        public object[] ToArray() { return data.ToArray(); }
     }
 
     public class ServerSettings : ScriptableObject

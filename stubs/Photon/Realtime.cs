@@ -23,7 +23,6 @@ namespace Photon.Realtime
 
         public int ActorNumber { get; internal set; }
         public string NickName { get; set; }
-        public string UserId { get; internal set; }
         public Hashtable CustomProperties { get; set; }
         public bool IsLocal { get { return isLocal; } }
         public bool IsInactive { get; internal set; }
@@ -134,8 +133,6 @@ namespace Photon.Realtime
 
         internal override int CountPlayers() { return Players.Count; }
 
-        public Player GetPlayer(int id) { Player p; return Players.TryGetValue(id, out p) ? p : null; }
-
         // Offline: applied and called back at once. Online: sent to the server; applied (null
         // removes a key) and OnRoomPropertiesUpdate on every client, this one included, at the next frame end.
         public bool SetCustomProperties(Hashtable propertiesToSet, Hashtable expectedProperties = null, WebFlags webFlags = null)
@@ -170,7 +167,6 @@ namespace Photon.Realtime
         public bool IsVisible { get; set; } = true;
         public bool IsOpen { get; set; } = true;
         public bool CleanupCacheOnLeave { get; set; } = true;
-        public bool PublishUserId { get; set; }
     }
 
     public class TypedLobby
@@ -210,17 +206,10 @@ namespace Photon.Realtime
         // The game writes this (to force Disconnected / ConnectedToMaster around offline mode).
         public ClientState State { get; set; } = ClientState.PeerCreated;
         public DisconnectCause DisconnectedCause { get; internal set; }
-        public bool IsConnected { get { return PhotonNetwork.IsConnected; } }
-        public bool IsConnectedAndReady { get { return PhotonNetwork.IsConnectedAndReady; } }
-        public Room CurrentRoom { get { return PhotonNetwork.CurrentRoom; } }
-        public Player LocalPlayer { get { return PhotonNetwork.LocalPlayer; } }
-        public bool InLobby { get { return PhotonNetwork.InLobby; } }
     }
 
     public class AppSettings
     {
-        public string AppIdRealtime;
         public string AppVersion;
-        public string FixedRegion;
     }
 }

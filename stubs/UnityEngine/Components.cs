@@ -45,7 +45,6 @@ namespace UnityEngine
 
         public bool enabled { get; set; } = true;
         public Material material { get { return mats.Length > 0 ? mats[0] : null; } set { mats = new[] { value }; } }
-        public Material sharedMaterial { get { return material; } set { material = value; } }
         public Material[] materials { get { return (Material[])mats.Clone(); } set { mats = value ?? new Material[0]; } }
         public Bounds bounds { get { return new Bounds(transform.position, transform.lossyScale); } }
     }
@@ -109,14 +108,12 @@ namespace UnityEngine
         public void Play(int stateNameHash, int layer, float normalizedTime) { playedStateHash = stateNameHash; }
         public void SetTrigger(string name) { SetTrigger(StringToHash(name)); }
         public void SetTrigger(int id) { parameters[id] = true; }
-        public void ResetTrigger(string name) { parameters[StringToHash(name)] = false; }
         public void SetInteger(string name, int value) { SetInteger(StringToHash(name), value); }
         public void SetInteger(int id, int value) { parameters[id] = value; }
         public void SetFloat(string name, float value) { SetFloat(StringToHash(name), value); }
         public void SetFloat(int id, float value) { parameters[id] = value; }
         public void SetBool(string name, bool value) { parameters[StringToHash(name)] = value; }
         public int GetInteger(string name) { return parameters.TryGetValue(StringToHash(name), out object v) && v is int i ? i : 0; }
-        public float GetFloat(string name) { return parameters.TryGetValue(StringToHash(name), out object v) && v is float f ? f : 0f; }
         public bool GetBool(string name) { return parameters.TryGetValue(StringToHash(name), out object v) && v is bool b && b; }
     }
 

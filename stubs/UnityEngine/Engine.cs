@@ -202,11 +202,6 @@ namespace UnityEngine
             invokes.RemoveAll(i => i.owner == (object)owner && (name == null || i.name == name));
         }
 
-        internal static bool IsInvoking(MonoBehaviour owner, string name)
-        {
-            return invokes.Exists(i => i.owner == (object)owner && i.name == name);
-        }
-
         static void RunInvokes()
         {
             var due = invokes.FindAll(i => i.due <= Time.time + 1e-5f);
@@ -361,8 +356,6 @@ namespace UnityEngine
     public class AsyncOperation : YieldInstruction
     {
         public bool isDone { get; internal set; }
-        public float progress { get { return isDone ? 1f : 0f; } }
-        public bool allowSceneActivation { get; set; } = true;
     }
 
     public static class Time

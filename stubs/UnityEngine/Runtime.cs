@@ -43,7 +43,6 @@ namespace UnityEngine
         }
 
         public static int targetFrameRate { get; set; } = -1;
-        public static string lastOpenedURL { get; private set; }
 
         public static string persistentDataPath
         {
@@ -62,7 +61,6 @@ namespace UnityEngine
 
         public static void OpenURL(string url)
         {
-            lastOpenedURL = url;
             Debug.Log("OpenURL: " + url);
         }
     }
@@ -71,7 +69,6 @@ namespace UnityEngine
 
     public struct Touch
     {
-        public int fingerId { get; set; }
         public Vector2 position { get; set; }
         public Vector2 deltaPosition { get; set; }
         public TouchPhase phase { get; set; }
@@ -87,7 +84,6 @@ namespace UnityEngine
 
         public static bool GetKeyDown(KeyCode key) { return down.Contains(key); }
         public static Touch[] touches { get { return frameTouches; } }
-        public static int touchCount { get { return frameTouches.Length; } }
         public static Vector3 mousePosition { get { return mousePositionValue; } }
 
         internal static void Press(KeyCode key) { fed.Add(key); }
@@ -142,7 +138,6 @@ namespace UnityEngine.SceneManagement
     public struct Scene
     {
         public string name { get; internal set; }
-        public bool IsValid() { return name != null; }
     }
 
     public static class SceneManager

@@ -63,7 +63,6 @@ namespace UnityEngine.Events
         readonly List<UnityAction> calls = new List<UnityAction>();
 
         public void AddListener(UnityAction call) { calls.Add(call); }
-        public void RemoveListener(UnityAction call) { calls.Remove(call); }
         public override void RemoveAllListeners() { calls.Clear(); }
 
         public void Invoke()
@@ -79,7 +78,6 @@ namespace UnityEngine.Events
         readonly List<UnityAction<T0>> calls = new List<UnityAction<T0>>();
 
         public void AddListener(UnityAction<T0> call) { calls.Add(call); }
-        public void RemoveListener(UnityAction<T0> call) { calls.Remove(call); }
         public override void RemoveAllListeners() { calls.Clear(); }
 
         public void Invoke(T0 arg0)
@@ -146,8 +144,6 @@ namespace UnityEngine.UI
         public virtual string text { get; set; } = "";
     }
 
-    public enum FillMethod { Horizontal, Vertical, Radial90, Radial180, Radial360 }
-
     public class Image : MaskableGraphic
     {
         public Sprite sprite { get; set; }
@@ -195,8 +191,6 @@ namespace UnityEngine.UI
             }
         }
 
-        public void SetIsOnWithoutNotify(bool value) { on = value; }
-
         public void OnPointerClick(PointerEventData eventData)
         {
             if (interactable && isActiveAndEnabled) isOn = !isOn;
@@ -210,7 +204,6 @@ namespace UnityEngine.UI
         float current;
         public float minValue;
         public float maxValue = 1f;
-        public bool wholeNumbers;
         public SliderEvent onValueChanged = new SliderEvent();
 
         public virtual float value
@@ -219,7 +212,6 @@ namespace UnityEngine.UI
             set
             {
                 float v = Mathf.Clamp(value, minValue, maxValue);
-                if (wholeNumbers) v = Mathf.Round(v);
                 if (v == current) return;
                 current = v;
                 onValueChanged.Invoke(v);
@@ -260,8 +252,6 @@ namespace UnityEngine.UI
             foreach (string t in texts) options.Add(new OptionData(t));
             RefreshShownValue();
         }
-
-        public void ClearOptions() { options.Clear(); current = 0; RefreshShownValue(); }
 
         public void RefreshShownValue()
         {
