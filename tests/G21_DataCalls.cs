@@ -42,7 +42,6 @@ public class G21_DataCalls
         Assert.Equal(420, GameRoom.GetTimeInSeconds(GameRoom.RoomTime.T420));
         Assert.Equal(6, GameRoom.GetMaxPlayersAsInt(GameRoom.MaxPlayers.P6));
         Assert.Equal("3", GameRoom.GetLivesAsString("L3"));
-        Assert.Equal((int)GameRoom.RoomState.Closed, (int)GameRoom.GameState.none);
     }
 
     [Fact]

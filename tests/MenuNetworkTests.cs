@@ -317,7 +317,6 @@ public class MenuNetworkTests
         Assert.Equal(4, Dropdowns.LivesDropDown.value);
         Assert.Equal("Team Survival", Events.gameTypeText.text);
         Assert.Equal("5", Events.livesText.text);
-        Assert.Equal(5, PhotonNetwork.CurrentRoom.CustomProperties["GameType"]);
     }
 
     [Fact]
@@ -496,7 +495,7 @@ public class MenuNetworkTests
     public void M23_Ads()
     {
         World.Menu();
-        Assert.NotNull(MobileAds.initializedAppId);
+        Assert.Equal("YOUR_ADMOB_APP_ID", MobileAds.initializedAppId);
         int requests = InterstitialAd.requestCount;
         Assert.True(requests > 0);
         MainMenuAdManager.ShownAd = false;

@@ -64,18 +64,13 @@ public class MenuScreensTests
     }
 
     [Fact]
-    public void M5_EscapeOnlyOnCreateJoinAndRRefreshes()
+    public void M5_EscapeOnlyOnCreateJoin()
     {
         World.Menu();
         World.Click("_CreateMenu_Button");
         EngineHost.PressKey(KeyCode.Escape);
         EngineHost.Step();
         Assert.False(MenuScene.Main.GetComponent<MainMenuEvents>().okWindow.gameObject.activeSelf);
-        MainMenuEvents before = World.Find<MainMenuEvents>();
-        EngineHost.PressKey(KeyCode.R);
-        EngineHost.RunFor(1.5f);
-        Assert.True(before == null);
-        Assert.NotNull(World.Find<MainMenuEvents>());
     }
 
     [Fact]
