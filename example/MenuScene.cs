@@ -26,8 +26,8 @@ public static class MenuScene
     public static void Build(bool withVersionManager)
     {
         Buttons.Clear();
-        LevelsData_SO levels = LevelsTable();
-        GameTypeProperties_SO gameTypes = Data.Load<GameTypeProperties_SO>("GameTypeData");
+        LevelsData_SO levels = MatchTables.Levels;
+        GameTypeProperties_SO gameTypes = MatchTables.GameTypes;
         ProgressionInfo_SO progression = ProgressTable();
         CharacterProperties_SO characterTable = MatchTables.Characters;
 
@@ -331,17 +331,6 @@ public static class MenuScene
     }
 
     // ---------------- tables ----------------
-
-    static LevelsData_SO LevelsTable()
-    {
-        LevelsData_SO levels = Data.Load<LevelsData_SO>("LevelsData");
-        foreach (MapData m in levels.LevelsInfo)
-        {
-            m.mapIcon = new Sprite { name = m.mapName + " Icon" };
-            m.LoadingScreen = new Sprite { name = m.mapName + " Loading" };
-        }
-        return levels;
-    }
 
     static ProgressionInfo_SO ProgressTable()
     {
