@@ -403,6 +403,16 @@ public class ActionTests
         EngineHost.Step(3);
         Assert.True(me.isDead);
         Assert.Contains("Bob killed You", MapScene.Notifications.NotifText.text);
+
+        // respawned, the animated pose is back and my knife reaches Bob again
+        Assert.True(EngineHost.RunUntil(() => !me.isDead, 6f));
+        EngineHost.RunFor(1f);
+        PhotonServer.SendRpc(bob.photonView.Owner, bob.photonView, "SyncPosition", me.transform.position + me.transform.rotation * new Vector3(-0.5f, 0f, 0.9f));
+        EngineHost.Step(2);
+        int blood = Clones("BloodParticles");
+        CnInputManager.PressButton("melee");
+        EngineHost.Step(3);
+        Assert.Equal(blood + 1, Clones("BloodParticles"));
         Assert.Equal("", World.Errors());
     }
 

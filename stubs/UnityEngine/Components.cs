@@ -88,9 +88,29 @@ namespace UnityEngine
         }
     }
 
+    // No clips or blending: each time the Animator is enabled again, the transforms under it go back
+    // to the pose (local position and rotation) they had when it was first enabled.
     public class Animator : Behaviour
     {
         readonly Dictionary<int, object> parameters = new Dictionary<int, object>();
+        readonly List<(Transform bone, Vector3 position, Quaternion rotation)> pose = new List<(Transform, Vector3, Quaternion)>();
+        bool posing;
+
+        internal void Sync(bool live)
+        {
+            bool on = live && enabled;
+            if (on && !posing && pose.Count == 0)
+            {
+                foreach (Transform bone in GetComponentsInChildren<Transform>(true))
+                    if (bone != transform) pose.Add((bone, bone.localPosition, bone.localRotation));
+            }
+            else if (on && !posing)
+            {
+                foreach (var p in pose)
+                    if (p.bone != null) { p.bone.localPosition = p.position; p.bone.localRotation = p.rotation; }
+            }
+            posing = on;
+        }
 
         public int playedStateHash { get; private set; }
 

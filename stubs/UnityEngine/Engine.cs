@@ -56,6 +56,7 @@ namespace UnityEngine
             if (go.destroyed) return;
             foreach (Component c in go.components.ToArray())
                 if (c is MonoBehaviour mb) SyncBehaviour(mb);
+                else if (c is Animator animator && !animator.destroyed) animator.Sync(IsLive(go));
             foreach (Transform child in go.transform.children.ToArray()) SyncTree(child.gameObject);
         }
 
