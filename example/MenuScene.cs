@@ -138,7 +138,7 @@ public static class MenuScene
 
         var tipsGo = new GameObject("TipsManager");
         TipsManager tips = tipsGo.AddComponent<TipsManager>();
-        tips.url = "https://onedrive.live.com/download?cid=YOUR_CID&resid=YOUR_TIPS_RESID&authkey=YOUR_AUTHKEY";
+        tips.url = new System.Uri(System.IO.Path.Combine(System.AppContext.BaseDirectory, "Resources", "Tips.txt")).AbsoluteUri;
 
         // ---- the canvas ----
         Canvas = MapKit.UI("Canvas", null);

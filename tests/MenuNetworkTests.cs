@@ -522,7 +522,17 @@ public class MenuNetworkTests
     {
         World.Menu();
         TipsManager tips = World.Find<TipsManager>();
+        string[] lines = System.IO.File.ReadAllLines(System.IO.Path.Combine(System.AppContext.BaseDirectory, "Resources", "Tips.txt"));
+        string shown = tips.tipText.text;
+        Assert.StartsWith("Tip : ", shown);
+        Assert.Contains(shown.Substring("Tip : ".Length), lines);
+        Assert.False(World.Logged("Ooops, something went wrong..."));
+
+        TipsManager missing = new GameObject("Tips").AddComponent<TipsManager>();
+        missing.url = "file:///no/such/Tips.txt";
+        missing.tipText = tips.tipText;
+        EngineHost.Step(2);
         Assert.True(World.Logged("Ooops, something went wrong..."));
-        Assert.Equal("hello", tips.AllTipsString);
+        Assert.Equal(shown, tips.tipText.text);
     }
 }

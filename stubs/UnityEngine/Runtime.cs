@@ -196,10 +196,12 @@ namespace UnityEngine
     {
         static readonly HttpClient client = new HttpClient { Timeout = TimeSpan.FromSeconds(10) };
 
+        // A file:// URL is read from disk; anything else is a real HTTP GET.
         public WWW(string url)
         {
             try
             {
+                if (url.StartsWith("file://")) { text = File.ReadAllText(new Uri(url).LocalPath); return; }
                 HttpResponseMessage response = client.GetAsync(url).GetAwaiter().GetResult();
                 if (response.IsSuccessStatusCode) text = response.Content.ReadAsStringAsync().GetAwaiter().GetResult();
                 else error = (int)response.StatusCode + " " + response.ReasonPhrase;
