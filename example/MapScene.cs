@@ -14,7 +14,7 @@ public static class MapScene
     public static readonly string[] MapNames = { "Map Two", "Map Three", "Map Four" };
 
     // ---- what tests reach (refilled by every scene build) ----
-    public static GameObject GameManager;           // InGameTimeManager, ScoreboardManager, ZombieModeManager (not in the tutorial), InGameConnection, KD_Tracker, TeamManager
+    public static GameObject GameManager;           // InGameTimeManager, ScoreboardManager, ZombieModeManager and AirDropManager (not in the tutorial), InGameConnection, KD_Tracker, TeamManager
     public static GameObject Canvas;                // InGameOverlayManager and UIManager
     public static UIManager UI;
     public static Camera MainCamera;                // CameraController, CameraShake; its parent is the pivot
@@ -35,7 +35,7 @@ public static class MapScene
     public static readonly Dictionary<string, Button> Buttons = new Dictionary<string, Button>();
     // Scenery running the game's scene behaviours, by the behaviour's class name (AxisRotator,
     // StageLightMotion, CloudGenerator, MatTexMover, RawImageScroller, BoundsChecker, Camrend,
-    // ScreenPlane, IntervalSoundPlayer, CustomBoxCollider, CloseRangeChecker, LaunchArcRenderer, ObjectReflectionSetting,
+    // ScreenPlane, IntervalSoundPlayer, CustomBoxCollider, LaunchArcRenderer, ObjectReflectionSetting,
     // PlanarRealtimeReflection, ButtonAnimationManager, ButtonMouseDown).
     public static readonly Dictionary<string, GameObject> Scenery = new Dictionary<string, GameObject>();
 
@@ -45,6 +45,7 @@ public static class MapScene
     public static void Register()
     {
         MatchAssets.Create();
+        MatchLayers.SetCollisions();
         MatchTables.Create();
         MatchPrefabs.Create();
         EngineHost.RegisterScene(MapNames[0], () => BuildMatch(Layouts[0]));
@@ -122,6 +123,7 @@ public static class MapScene
             zombies.zombiePhaseData = MatchTables.ZombiePhases;
             zombies.okWindow = OkWindow;
             zombies.allZombies = new List<GameObject>();
+            GameManager.AddComponent<AirDropManager>().airDropData = MatchTables.AirDrops;
         }
         InGameConnection connection = GameManager.AddComponent<InGameConnection>();
         connection.menuScene = "MainMenu";
@@ -506,20 +508,6 @@ public static class MapScene
         gust.clip = MatchAssets.Clip("Gust");
         custom.eventToCall.AddPersistentListener(gust, "Play");
         Scenery["CustomBoxCollider"] = box;
-
-        // a jetpack stand in a corner: chimes when a player carrying a jetpack comes close
-        GameObject stand = MapKit.Obj("JetpackStand", root.transform, new Vector3(layout.groundCenterX() + layout.groundSize.x / 2f - 3f, 0f, -edge));
-        MapKit.Mesh(stand, MatchAssets.Lit("JetpackStand"));
-        AudioSource chime = stand.AddComponent<AudioSource>();
-        chime.clip = MatchAssets.Clip("Chime");
-        GameObject near = MapKit.Obj("CloseRangeChecker", stand.transform, new Vector3(0f, 1f, 0f), MatchLayers.TriggerOnly);
-        SphereCollider nearTrigger = near.AddComponent<SphereCollider>();
-        nearTrigger.isTrigger = true;
-        nearTrigger.radius = 2f;
-        CloseRangeChecker checker = near.AddComponent<CloseRangeChecker>();
-        checker.playerIsCloseEvent = new UnityEvent();
-        checker.playerIsCloseEvent.AddPersistentListener(chime, "Play");
-        Scenery["CloseRangeChecker"] = near;
 
         // a painted launch arc over the yard
         GameObject arc = MapKit.Obj("LaunchArc", root.transform, new Vector3(-10f, 0.1f, -10f), MatchLayers.Effects);

@@ -16,7 +16,14 @@ public static class MatchLayers
     public const int Effects = 12;        // explosions, fire spheres, shields' visuals
     public const int Baked = 13;          // walls and baked scenery
     public const int Zombie = 14;         // zombie roots (ZombieHazardManager ignores stabs from 14)
-    public const int TriggerOnly = 15;    // CloseRangeChecker moves itself here
+    public const int TriggerOnly = 15;    // CloseRangeChecker moves itself here; it touches players only
+
+    // The project's layer collision matrix.
+    internal static void SetCollisions()
+    {
+        for (int l = 0; l < 32; l++)
+            if (l != Player) Physics.IgnoreLayerCollision(TriggerOnly, l);
+    }
 
     public static int Mask(params int[] layers)
     {

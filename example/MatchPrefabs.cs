@@ -14,6 +14,7 @@ public static class MatchPrefabs
     public static GameObject Player;              // "Player" (InGameTimeManager.playerPrefab)
     public static GameObject FragGrenade, Missile, ImpulseGrenade, ShieldGrenade, Molotov;   // items' itemResource
     public static GameObject GroundExplosion, AirExplosion, ImpulseExplosion, Shield, FireSphere;
+    public static GameObject AirDrop, Pickup;     // the air drop table's AirDropResource and PickupItemResource
 
     // Plain prefabs.
     public static GameObject Ghost, MeleeWeapon, BloodParticles, InventoryButton, FakeJetpack, ArcTarget, MolotovHitParticles;
@@ -59,6 +60,11 @@ public static class MatchPrefabs
                 d.itemModel = ItemModels[d.itemType];
                 d.itemResource = ItemResource(d.itemType);
             }
+
+            Pickup = Network(BuildPickup());
+            AirDrop = Network(BuildAirDrop());
+            MatchTables.AirDrops.PickupItemResource = Pickup;
+            MatchTables.AirDrops.AirDropResource = AirDrop;
 
             Player = Network(BuildPlayer());
             ZombieMale = BuildZombie("ZombieMale", 0);
@@ -316,7 +322,18 @@ public static class MatchPrefabs
         t.radius = 0.2f;
         t.center = new Vector3(0f, 0.1f, 0f);
 
-        if (type != ItemDefiner.ItemTypes.missile && type != ItemDefiner.ItemTypes.molotov)
+        if (type == ItemDefiner.ItemTypes.missile)
+        {
+            // goes off beside another player carrying a jetpack (it leaves the missile on Awake)
+            GameObject near = MapKit.Obj("CloseRangeChecker", go.transform, Vector3.zero, MatchLayers.TriggerOnly);
+            SphereCollider nearTrigger = near.AddComponent<SphereCollider>();
+            nearTrigger.isTrigger = true;
+            nearTrigger.radius = 2f;
+            CloseRangeChecker checker = near.AddComponent<CloseRangeChecker>();
+            checker.playerIsCloseEvent = new UnityEvent();
+            checker.playerIsCloseEvent.AddPersistentListener(events, "TriggerExplosionEvents");
+        }
+        else if (type != ItemDefiner.ItemTypes.molotov)
             Blinker(go, type);
         return EngineHost.MakePrefab(go);
     }
@@ -340,6 +357,39 @@ public static class MatchPrefabs
         MapKit.Mesh(go, MatchAssets.Lit(type + "Model"));
         ItemPropertiesDefiner d = MatchTables.Items.GetItemProperties(type);
         if (d.cookable) Blinker(go, type);
+        return EngineHost.MakePrefab(go);
+    }
+
+    // ---------------- the air drop and its pickups ----------------
+
+    // The air drop: a crate (its pivot at its bottom) that falls and rests where it lands, with a
+    // trigger a player reaches it by.
+    static GameObject BuildAirDrop()
+    {
+        var go = new GameObject("AirDrop");
+        go.layer = MatchLayers.Effects;
+        View(go);
+        go.AddComponent<Rigidbody>();
+        BoxCollider box = go.AddComponent<BoxCollider>();
+        box.center = new Vector3(0f, 0.5f, 0f);
+        MapKit.Mesh(go, MatchAssets.Lit("AirDropCrate"));
+        go.AddComponent<AirDrop>().airDropData = MatchTables.AirDrops;
+        go.AddComponent<DestroyFromNetwork>();
+        GameObject reach = MapKit.Obj("ReachTrigger", go.transform, Vector3.zero, MatchLayers.IgnoreRaycast);
+        MapKit.TriggerBox(reach, new Vector3(0f, 0.5f, 0f), new Vector3(1.4f, 1f, 1.4f));
+        return EngineHost.MakePrefab(go);
+    }
+
+    // A pickup: a trigger on the ground with a box model.
+    static GameObject BuildPickup()
+    {
+        var go = new GameObject("Pickup");
+        go.layer = MatchLayers.IgnoreRaycast;
+        View(go);
+        MapKit.TriggerBox(go, new Vector3(0f, 0.5f, 0f), new Vector3(0.8f, 1f, 0.8f));
+        go.AddComponent<PickupItem>().airDropData = MatchTables.AirDrops;
+        go.AddComponent<DestroyFromNetwork>();
+        MapKit.Mesh(MapKit.Obj("Model", go.transform, new Vector3(0f, 0.3f, 0f), MatchLayers.Effects), MatchAssets.Lit("PickupBox"));
         return EngineHost.MakePrefab(go);
     }
 

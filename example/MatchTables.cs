@@ -10,6 +10,7 @@ public static class MatchTables
     public static ZombiePhase_SO ZombiePhases;        // src/Resources/ZombiePhaseData.json
     public static GameTypeProperties_SO GameTypes;    // src/Resources/GameTypeData.json
     public static LevelsData_SO Levels;               // src/Resources/LevelsData.json + loading screens
+    public static AirDropData_SO AirDrops;            // src/Resources/AirDropData.json + the air drop and pickup prefabs
     public static CharacterProperties_SO Characters;  // heads 0-5, bodies 0-4, 7 colours, 2 team colours
     public static ZombieSkinProperties_SO ZombieSkins;
     public static Footsteps_SO Footsteps;
@@ -29,6 +30,7 @@ public static class MatchTables
             d.itemTexture = new Texture2D { name = d.itemType + " Texture" };
         }
         ZombiePhases = Data.Load<ZombiePhase_SO>("ZombiePhaseData");
+        AirDrops = Data.Load<AirDropData_SO>("AirDropData");
         GameTypes = Data.Load<GameTypeProperties_SO>("GameTypeData");
         Levels = Data.Load<LevelsData_SO>("LevelsData");
         foreach (MapData m in Levels.LevelsInfo)

@@ -15,6 +15,7 @@ public class DestroyFromNetwork : MonoBehaviour
         }
     }
 
+    [PunRPC]
     public void DestroyMe()
     {
         StartCoroutine(DestroyChecker());

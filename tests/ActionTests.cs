@@ -43,6 +43,26 @@ public class ActionTests
     static Animator Body(CharacterNetworkManager c) { return c.ragDollManager.GetComponent<Animator>(); }
     static void Hold(string button, float seconds) { CnInputManager.PressButton(button); EngineHost.RunFor(seconds); }
 
+    // The next air drop, landed, with its three pickups around it (the master drops one at the start
+    // and one a minute later); the drop table is left with the one item every pickup then gives.
+    static PickupItem[] Pickups(ItemDefiner.ItemTypes only)
+    {
+        MatchTables.AirDrops.itemsInDrops = Data.Load<AirDropData_SO>("AirDropData").itemsInDrops.FindAll(i => i.itemType == only);
+        Assert.True(EngineHost.RunUntil(() => Count<PickupItem>() == 3, 61f));
+        return Object.FindObjectsOfType<PickupItem>();
+    }
+
+    // The local player steps onto a pickup or the air drop from the middle of the map, and back.
+    static void Reach(CharacterNetworkManager me, Component target)
+    {
+        me.transform.position = Vector3.zero;
+        EngineHost.Step(2);
+        me.transform.position = target.transform.position;
+        EngineHost.Step(2);
+        me.transform.position = Vector3.zero;
+        EngineHost.Step(2);
+    }
+
     [Fact]
     public void G3_Movement()
     {
@@ -80,13 +100,13 @@ public class ActionTests
     public void G3_Movement_Jetpack()
     {
         CharacterNetworkManager me = Ready();
-        CharacterNetworkManager bob = Other("Bob", -1, 11, new Vector3(5f, 0f, 0f));
         JetpackSettings jet = me.characterMovement.jetpackSettings;
         GameObject model = jet.jetpackHandler.transform.GetChild(0).gameObject;
-        PhotonNetwork.LocalPlayer.SetCustomProperties(new Hashtable { { "hasJet", true } });
-        PhotonServer.SetPlayerProperties(bob.photonView.Owner, new Hashtable { { "hasJet", true } });
-        EngineHost.Step(2);
-        Assert.True(model.activeSelf);
+        Assert.True(EngineHost.RunUntil(() => Count<PickupItem>() == 3, 5f));   // landed, its pickups out
+        AirDrop drop = World.Find<AirDrop>();
+        Reach(me, drop);
+        Assert.True(model.activeSelf && jet.HasJetpack);
+        Assert.True(drop == null);   // removed for everyone once given
 
         Hold("jet", 2f);
         Assert.True(me.characterMovement.usingJetpack && me.transform.position.y > 5f);
@@ -103,10 +123,6 @@ public class ActionTests
         Assert.Equal(false, PhotonNetwork.LocalPlayer.CustomProperties["hasJet"]);
         Assert.False(model.activeSelf);
         Assert.Equal(1, Clones("FakeJetpack"));
-        PhotonServer.SetPlayerProperties(bob.photonView.Owner, new Hashtable { { "hasJet", false } });   // Bob's is spent too
-        EngineHost.Step();
-        Assert.False(bob.characterMovement.jetpackSettings.HasJetpack);
-        Assert.Equal(2, Clones("FakeJetpack"));
         Assert.Equal("", World.Errors());
     }
 
@@ -189,7 +205,9 @@ public class ActionTests
         CharacterNetworkManager me = Ready();
         ItemSelectionManager items = me.GetComponent<ItemSelectionManager>();
         Transform list = MapScene.UI.InventoryUIList;
-        items.AddItem(ItemDefiner.ItemTypes.shield, 2);
+        PickupItem[] pickups = Pickups(ItemDefiner.ItemTypes.shield);
+        Reach(me, pickups[0]);
+        Reach(me, pickups[1]);   // one shield each
         Pointer.Click(list.GetChild(0).gameObject);
         EngineHost.Step();
         // released 0.3 s before its 2 s are up: it goes off in the hand, once, and one is used
@@ -329,6 +347,27 @@ public class ActionTests
     }
 
     [Fact]
+    public void G6_Explosions_MissileFromPickupMeetsJetpack()
+    {
+        CharacterNetworkManager me = Ready();
+        Reach(me, Pickups(ItemDefiner.ItemTypes.missile)[0]);
+        // beside the missile's path: Bob without a jetpack, then Jet carrying one
+        CharacterNetworkManager bob = Other("Bob", -1, 11, new Vector3(1.5f, 0f, 2.5f));
+        CharacterNetworkManager jet = Other("Jet", -1, 12, new Vector3(1.5f, 0f, 11f));
+        PhotonServer.SetPlayerProperties(jet.photonView.Owner, new Hashtable { { "hasJet", true } });
+        EngineHost.RunFor(0.5f);
+        Pointer.Click(MapScene.UI.InventoryUIList.GetChild(0).gameObject);   // the missiles
+        EngineHost.Step();
+        Hold("ThrowItem", 0.2f);
+        CnInputManager.ReleaseButton("ThrowItem");
+        Assert.True(EngineHost.RunUntil(() => jet.isDead, 3f));
+        Assert.False(bob.isDead);
+        Assert.Equal(1, Clones("AirExplosion"));   // in the air beside Jet, before it hit anything
+        Assert.Null(World.Find<CloseRangeChecker>());
+        Assert.Equal("", World.Errors());
+    }
+
+    [Fact]
     public void G7_Inventory()
     {
         CharacterNetworkManager me = Ready();
@@ -336,14 +375,16 @@ public class ActionTests
         Transform list = MapScene.UI.InventoryUIList;
         System.Func<string> amounts = () => string.Join(",", list.Cast<Transform>().Select(t => t.GetComponent<InventoryButton>().amount.text));
         Assert.Equal("", amounts());   // the frag alone, unlimited
-        items.AddItem(ItemDefiner.ItemTypes.missile, 2);
-        items.AddItem(ItemDefiner.ItemTypes.missile, 3);   // capacity 4
-        items.AddItem(ItemDefiner.ItemTypes.shield, 1);
+        PickupItem[] pickups = Pickups(ItemDefiner.ItemTypes.missile);
+        Reach(me, pickups[0]);
+        Reach(me, pickups[1]);
+        Assert.Equal("4,", amounts());   // two each, up to capacity 4
+        Reach(me, pickups[2]);
+        Assert.Equal("4,", amounts());
+        Assert.True(pickups[0] == null && pickups[1] == null && pickups[2] != null);   // refused: it stays
+        Pointer.Click(list.GetChild(0).gameObject);
         EngineHost.Step();
-        Assert.Equal("1,4,", amounts());   // newest first
-        Pointer.Click(list.GetChild(1).gameObject);
-        EngineHost.Step();
-        Assert.True(list.GetChild(1).GetComponent<InventoryButton>().selectedImage.activeSelf);
+        Assert.True(list.GetChild(0).GetComponent<InventoryButton>().selectedImage.activeSelf);
         Assert.False(me.GetComponentInChildren<RenderArc>().useGravity);   // the missile flies straight
 
         Hold("ThrowItem", 0.2f);
@@ -351,15 +392,20 @@ public class ActionTests
         EngineHost.RunFor(1f);
         Assert.Equal(1, Sent("DrawGrenade"));
         Assert.Equal((int)ItemDefiner.ItemTypes.missile, PhotonServer.SentRpcs.First(r => r.Method == "DrawGrenade").Args[0]);
-        Assert.Equal("1,3,", amounts());
+        Assert.Equal("3,", amounts());
+        Reach(me, pickups[2]);
+        Assert.Equal("4,", amounts());   // 3 + 2, kept at capacity
+        Assert.True(pickups[2] == null);
 
-        EngineHost.RunFor(3.5f);
+        // the next drop brings a shield: the newest comes first
+        Reach(me, Pickups(ItemDefiner.ItemTypes.shield)[0]);
+        Assert.Equal("1,4,", amounts());
         Pointer.Click(list.GetChild(0).gameObject);   // the shield, the last one
         EngineHost.Step();
         Hold("ThrowItem", 0.2f);
         CnInputManager.ReleaseButton("ThrowItem");
         EngineHost.RunFor(1f);
-        Assert.Equal("3,", amounts());
+        Assert.Equal("4,", amounts());
         Assert.Equal(0, items.selectedIndex);
         Assert.True(list.GetChild(1).GetComponent<InventoryButton>().selectedImage.activeSelf);
         Assert.Equal("", World.Errors());

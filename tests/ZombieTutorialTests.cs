@@ -466,23 +466,9 @@ public class ZombieTutorialTests
         EngineHost.Step();
         Assert.Equal(body.transform.position, skin.position);
 
-        // the jetpack stand chimes once when that player comes close carrying a jetpack
-        GameObject near = MapScene.Scenery["CloseRangeChecker"];
-        AudioSource chime = Object.FindObjectsOfType<AudioSource>().Single(a => a.clip != null && a.clip.name == "Chime");
-        Assert.Null(near.transform.parent);
-        Assert.Equal(MatchLayers.TriggerOnly, near.layer);
-        body.transform.position = near.transform.position;
-        EngineHost.Step(3);
-        Assert.False(chime.isPlaying);
-        body.transform.position = new Vector3(20f, 0f, -20f);
-        PhotonServer.SetPlayerProperties(other, new Hashtable { { "hasJet", true } });
-        EngineHost.Step(3);
-        body.transform.position = near.transform.position;
-        EngineHost.Step(3);
-        Assert.True(chime.isPlaying);
-        Assert.True(near == null);
-
         // a dropped jetpack falls faster than gravity alone would take it
+        PhotonServer.SetPlayerProperties(other, new Hashtable { { "hasJet", true } });
+        EngineHost.Step();
         PhotonServer.SetPlayerProperties(other, new Hashtable { { "hasJet", false } });
         EngineHost.Step();
         Rigidbody dropped = Object.FindObjectOfType<ExtraAccleration>().GetComponent<Rigidbody>();

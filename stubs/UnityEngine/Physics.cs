@@ -1,6 +1,7 @@
 // Stand-in for UnityEngine's physics: Rigidbody, colliders, Physics queries and trigger messages
 // (plain .NET replacement; no Unity here). Colliders are axis-aligned boxes; bodies fall, take
-// forces and drag, and rest on non-trigger colliders below. No rotation dynamics, friction or bounce.
+// forces and drag, and rest on non-trigger colliders below; layer pairs set to be ignored never
+// touch. No rotation dynamics, friction or bounce.
 using System.Collections.Generic;
 
 namespace UnityEngine
@@ -113,10 +114,20 @@ namespace UnityEngine
     {
         public const int DefaultRaycastLayers = ~4;
         static readonly HashSet<(Collider, Collider)> touching = new HashSet<(Collider, Collider)>();
+        // The layer collision matrix (the project's physics settings): layer pairs that never touch.
+        static readonly HashSet<(int, int)> ignoredLayers = new HashSet<(int, int)>();
 
         public static Vector3 gravity { get; set; } = new Vector3(0f, -9.81f, 0f);
 
-        internal static void Reset() { touching.Clear(); }
+        internal static void Reset() { touching.Clear(); ignoredLayers.Clear(); }
+
+        public static void IgnoreLayerCollision(int layer1, int layer2, bool ignore = true)
+        {
+            if (ignore) { ignoredLayers.Add((layer1, layer2)); ignoredLayers.Add((layer2, layer1)); }
+            else { ignoredLayers.Remove((layer1, layer2)); ignoredLayers.Remove((layer2, layer1)); }
+        }
+
+        static bool Ignored(Collider a, Collider b) { return ignoredLayers.Contains((a.gameObject.layer, b.gameObject.layer)); }
 
         static List<Collider> Active()
         {
@@ -241,7 +252,7 @@ namespace UnityEngine
                     Bounds mine = own.bounds;
                     foreach (Collider other in colliders)
                     {
-                        if (other.isTrigger || other.transform.IsChildOf(rb.transform)) continue;
+                        if (other.isTrigger || other.transform.IsChildOf(rb.transform) || Ignored(own, other)) continue;
                         Rigidbody otherBody = other.attachedRigidbody;
                         if (otherBody != null && !otherBody.isKinematic) continue;
                         Bounds b = other.bounds;
@@ -261,7 +272,7 @@ namespace UnityEngine
                 for (int j = i + 1; j < colliders.Count; j++)
                 {
                     Collider a = colliders[i], b = colliders[j];
-                    if (!a.isTrigger && !b.isTrigger) continue;
+                    if ((!a.isTrigger && !b.isTrigger) || Ignored(a, b)) continue;
                     Rigidbody ra = a.attachedRigidbody, rbb = b.attachedRigidbody;
                     if ((ra == null && rbb == null) || ra == rbb) continue;
                     if (Overlap(a.bounds, b.bounds)) now.Add((a, b));
