@@ -99,15 +99,18 @@ namespace UnityEngine
         internal void Sync(bool live)
         {
             bool on = live && enabled;
-            if (on && !posing && pose.Count == 0)
+            if (on && !posing)
             {
-                foreach (Transform bone in GetComponentsInChildren<Transform>(true))
-                    if (bone != transform) pose.Add((bone, bone.localPosition, bone.localRotation));
-            }
-            else if (on && !posing)
-            {
-                foreach (var p in pose)
-                    if (p.bone != null) { p.bone.localPosition = p.position; p.bone.localRotation = p.rotation; }
+                if (pose.Count == 0)
+                {
+                    foreach (Transform bone in GetComponentsInChildren<Transform>(true))
+                        if (bone != transform) pose.Add((bone, bone.localPosition, bone.localRotation));
+                }
+                else
+                {
+                    foreach (var p in pose)
+                        if (p.bone != null) { p.bone.localPosition = p.position; p.bone.localRotation = p.rotation; }
+                }
             }
             posing = on;
         }
