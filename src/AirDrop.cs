@@ -18,7 +18,9 @@ public class AirDrop : MonoBehaviour
 
     void FixedUpdate()
     {
-        if (!landed && rb.IsSleeping())
+        // The landing counts only in the room, so a drop that lands while its owner is out of
+        // it releases the pickups once the owner is back.
+        if (!landed && PhotonNetwork.InRoom && rb.IsSleeping())
         {
             landed = true;
             if (photonView.IsMine)

@@ -65,6 +65,7 @@ public class PlayerListPopulator : MonoBehaviourPunCallbacks
 
     public override void OnLeftRoom()
     {
+        if (playerListEntries == null) return;
         foreach (GameObject entry in playerListEntries.Values)
         {
             Destroy(entry.gameObject);

@@ -97,6 +97,30 @@ public class ActionTests
     }
 
     [Fact]
+    public void G3_Movement_OverTheNetwork()
+    {
+        CharacterNetworkManager me = Ready();
+        CnInputManager.SetAxis("Vertical", 1f);
+        EngineHost.RunFor(0.5f);
+        Assert.Empty(PhotonServer.SentStreams);   // alone in the room: nothing to send
+        CharacterNetworkManager bob = Other("Bob", -1, 11, new Vector3(4f, 0f, -20f));
+        EngineHost.RunFor(1f);
+        PhotonServer.SentStream[] mine = PhotonServer.SentStreams.Where(s => s.View == me.photonView).ToArray();
+        Assert.InRange(mine.Length, 9, 11);
+        Assert.Equal(new object[] { new Vector2(0f, 1f), me.transform.eulerAngles.y, me.GetComponent<CharacterAnimationManager>().targetLookRotation }, mine.Last().Data);
+
+        PhotonServer.SendStream(bob.photonView, new Vector2(0f, 1f), 90f, 20f);
+        EngineHost.Step();
+        Vector3 start = bob.transform.position;
+        EngineHost.RunFor(1f);
+        Assert.Equal(90f, bob.transform.eulerAngles.y, 2);
+        Assert.InRange(bob.transform.position.x - start.x, 9f, 11f);
+        Assert.Equal(start.z, bob.transform.position.z, 1);
+        Assert.Equal(20f, bob.GetComponent<CharacterAnimationManager>().targetLookRotation);
+        Assert.Equal("", World.Errors());
+    }
+
+    [Fact]
     public void G3_Movement_Jetpack()
     {
         CharacterNetworkManager me = Ready();

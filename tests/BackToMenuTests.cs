@@ -1,5 +1,9 @@
+using ExitGames.Client.Photon;
+using Photon.Pun;
+using Photon.Realtime;
 using UnityEngine;
 using UnityEngine.EventSystems;
+using UnityEngine.SceneManagement;
 using Xunit;
 
 public class BackToMenuTests
@@ -24,9 +28,24 @@ public class BackToMenuTests
         Back(InfoContainer.BackToMenuReason.disconnected);
         Assert.Equal("You got disconnected in the last game", Ok.msgText.text);
         Assert.Equal("disconnected", World.Find<MainMenuOverlayManager>().disconnectedOverlayScreen.message);
-        Back(InfoContainer.BackToMenuReason.tooLate);
+
+        // too late: a guest in another's room lobby, whose master's start reaches it a minute late
+        World.Menu();
+        Room room = PhotonServer.OpenRoom("Late", 6, new Hashtable { { "GameType", 0 }, { "Map", 0 }, { "RoomState", 0 },
+            { "RoomTime", 2 }, { "RoomLives", 1 }, { "StartTime", 0 } }, new[] { "GameType", "Map", "RoomState" }, playerCount: 0);
+        PhotonServer.AddPlayer(room, "Host", new Hashtable { { "head", 0 }, { "body", 2 }, { "color", 1 }, { "exp", 0 } });
+        EngineHost.Step(2);
+        World.Click("_JoinMenu_Button");
+        Pointer.Click(World.Find<RoomListPopulator>().listHolder.GetComponentInChildren<RoomListItem>().gameObject);
+        EngineHost.Step(2);
+        PhotonServer.SetRoomProperties(room, new Hashtable { { "RoomState", 1 }, { "StartTime", PhotonNetwork.Time - 60 } });
+        Assert.True(EngineHost.RunUntil(() => SceneManager.GetActiveScene().name == "Map Two", 3f));
+        Assert.True(EngineHost.RunUntil(() => SceneManager.GetActiveScene().name == "MainMenu", 4f));
+        EngineHost.Step(5);
         Assert.StartsWith("It took you too long", Ok.msgText.text);
         Assert.Equal(InfoContainer.BackToMenuReason.none, InfoContainer.backToMenuReason);
+        Assert.True(PhotonNetwork.InLobby);
+        Assert.Equal("", World.Errors());
     }
 
     [Fact]

@@ -211,18 +211,29 @@ public class MatchTests
         PhotonServer.RejoinPlayer(other);
         Assert.False(body.GetComponent<Rigidbody>().isKinematic);
 
+        // the start's air drop, still falling, lands while the connection is down: its pickups
+        // come out once the client is back in the room
+        Assert.True(World.Find<AirDrop>().transform.position.y > 1f);
+        PhotonServer.SetConnectionPossible(false);
         PhotonServer.ForceDisconnect(DisconnectCause.ServerTimeout);
         Assert.True(InGameOverlayManager.instance.connectingOverlayScreen.shouldVisible);
+        EngineHost.RunFor(3f);
+        Assert.Empty(Object.FindObjectsOfType<PickupItem>());
+        PhotonServer.SetConnectionPossible(true);
         Assert.True(EngineHost.RunUntil(() => PhotonNetwork.InRoom, 2f));
         EngineHost.Step(2);
         Assert.False(InGameOverlayManager.instance.connectingOverlayScreen.shouldVisible);
+        Assert.Equal(3, Object.FindObjectsOfType<PickupItem>().Length);
 
+        // the master's next drop lands after the client has left, in the second before the menu
+        PhotonNetwork.Instantiate("AirDrop", new Vector3(5f, 0.3f, 0f), Quaternion.identity);
         EngineHost.PressKey(KeyCode.Escape);
         EngineHost.Step();
         Assert.Equal("Do you want to exit the match ?", MapScene.OkWindow.msgText.text);
         Pointer.Click(MapScene.OkWindow.button_2.gameObject);
         Assert.True(EngineHost.RunUntil(() => SceneManager.GetActiveScene().name == "MainMenu", 3f));
         Assert.False(PhotonNetwork.InRoom);
+        Assert.Equal("", World.Errors());
     }
 
     [Fact]
@@ -234,6 +245,7 @@ public class MatchTests
         Assert.True(EngineHost.RunUntil(() => SceneManager.GetActiveScene().name == "MainMenu", 33f));
         Assert.True(World.Find<MainMenuEvents>().okWindow.gameObject.activeSelf);
         Assert.Equal("You got disconnected in the last game", World.Find<MainMenuEvents>().okWindow.msgText.text);
+        Assert.Equal("", World.Errors());   // the air drop landed while the client was out of the room
 
         World.Menu();
         World.Click("_CreateMenu_Button");
@@ -243,6 +255,29 @@ public class MatchTests
         Assert.True(EngineHost.RunUntil(() => SceneManager.GetActiveScene().name == "Map Two", 3f));
         Assert.True(EngineHost.RunUntil(() => SceneManager.GetActiveScene().name == "MainMenu", 4f));
         Assert.StartsWith("It took you too long", World.Find<MainMenuEvents>().okWindow.msgText.text);
+        Assert.Equal("", World.Errors());
+    }
+
+    [Fact]
+    public void G13_BackInTheAppAfterAPause()
+    {
+        World.Match();
+        EngineHost.ApplicationPause(true);
+        EngineHost.ApplicationPause(false);
+        EngineHost.RunFor(2f);
+        Assert.True(PhotonNetwork.InRoom);
+        Assert.Equal("Map Two", SceneManager.GetActiveScene().name);
+
+        EngineHost.ApplicationPause(true);
+        PlayerPrefs.SetInt("AppPauseTime", PlayerPrefs.GetInt("AppPauseTime", 0) - 31);   // as after 31 s away
+        EngineHost.ApplicationPause(false);
+        EngineHost.Step(2);
+        Assert.False(PhotonNetwork.InRoom);
+        Assert.Null(World.LocalPlayer());
+        Assert.True(EngineHost.RunUntil(() => SceneManager.GetActiveScene().name == "MainMenu", 3f));
+        EngineHost.Step(5);
+        Assert.Equal("You got disconnected in the last game", World.Find<MainMenuEvents>().okWindow.msgText.text);
+        Assert.Equal("", World.Errors());
     }
 
     [Fact]

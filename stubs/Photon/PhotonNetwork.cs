@@ -289,6 +289,8 @@ namespace Photon.Pun
         internal static string lastRoomName;
         internal static int lastActor;
         static bool processing, flushing;
+        const int SerializationRate = 10;   // PhotonNetwork.SerializationRate's default
+        static float nextSerialize;
 
 #pragma warning disable CA2255
         [System.Runtime.CompilerServices.ModuleInitializer]
@@ -317,6 +319,7 @@ namespace Photon.Pun
             session++;
             lastRoomName = null;
             lastActor = 0;
+            nextSerialize = 0f;
             client.State = ClientState.PeerCreated;
             client.DisconnectedCause = DisconnectCause.None;
             PhotonNetwork.IsMessageQueueRunning = true;
@@ -367,9 +370,40 @@ namespace Photon.Pun
                 outgoing.Clear();
                 foreach (var op in ops) if (op.session == session) Run(op.action);
                 if (link && inLobby && room == null) Run(PhotonServer.SendRoomListChanges);
+                if (PhotonNetwork.IsMessageQueueRunning) Run(SerializeViews);
             }
             finally { processing = false; }
             Flush();
+        }
+
+        // PUN's view update: SerializationRate times a second, in an online room with other players,
+        // the observed components of each active view the local client controls write one stream,
+        // which goes to the others.
+        static void SerializeViews()
+        {
+            if (offline || room == null || leaving || room.PlayerCount + room.inactive.Count < 2 || UnityEngine.Time.time + 1e-4f < nextSerialize) return;
+            nextSerialize = UnityEngine.Time.time + 1f / SerializationRate;
+            foreach (PhotonView view in Object.FindObjectsOfType<PhotonView>())
+            {
+                if (!view.enabled || !view.IsMine || view.ObservedComponents.Count == 0) continue;
+                var stream = new PhotonStream(true, null);
+                Observe(view, stream, local);
+                if (stream.Count > 0) PhotonServer.SentStreams.Add(new PhotonServer.SentStream(view, stream.ToArray()));
+            }
+        }
+
+        // Another client's stream for its view, read by the view's copy here.
+        internal static void ReadStream(PhotonView view, object[] data, Player sender)
+        {
+            if (view == null) { Debug.LogWarning("Received OnSerialization for a PhotonView that is not here. State: " + client.State); return; }
+            Observe(view, new PhotonStream(false, data), sender);
+        }
+
+        static void Observe(PhotonView view, PhotonStream stream, Player sender)
+        {
+            var info = new PhotonMessageInfo(sender, (int)(long)(PhotonNetwork.Time * 1000.0), view);
+            foreach (Component c in view.ObservedComponents)
+                if (c is IPunObservable observable) observable.OnPhotonSerializeView(stream, info);
         }
 
         internal static void Fire(Action<MonoBehaviourPunCallbacks> callback)

@@ -5,6 +5,8 @@
 //    SetRoomProperties, SetMaxPlayers, SendRpc, DestroyObject, ForceDisconnect) reach the local client at once,
 //    with the callbacks a real server would cause; while PhotonNetwork.IsMessageQueueRunning is
 //    false they are held and delivered at the first frame end after it is true again.
+//  - SendStream (what another client's own view wrote in its OnPhotonSerializeView) is read into
+//    that view's copy here at the next frame end; SentStreams keeps what the local client's views wrote.
 //  - Instantiate (a remote client's network object) is created at once and returned.
 //  - Room changes outside the local client's room (OpenRoom, CloseRoom, HideRoom, RemoveRoom,
 //    players added there) reach a client in the lobby as OnRoomListUpdate at the next frame end.
@@ -40,12 +42,31 @@ namespace Photon.Pun
             public override string ToString() { return Method + "(" + string.Join(", ", Args) + ") → " + Target + " on view " + ViewID; }
         }
 
+        public class SentStream
+        {
+            public readonly PhotonView View;
+            public readonly int ViewID;
+            public readonly object[] Data;
+
+            public SentStream(PhotonView view, object[] data)
+            {
+                View = view;
+                ViewID = view.ViewID;
+                Data = data;
+            }
+
+            public override string ToString() { return "stream (" + string.Join(", ", Data) + ") of view " + ViewID; }
+        }
+
         internal static readonly Dictionary<string, Room> rooms = new Dictionary<string, Room>();
         internal static readonly Dictionary<string, string> lobbySent = new Dictionary<string, string>();
 
         // Every RPC the local client sent while online (any target).
         public static readonly List<SentRpc> SentRpcs = new List<SentRpc>();
         // Those sent to Others/OthersBuffered: they never ran on the local client.
+        // Every stream the local client's own observed views wrote (SerializationRate times a second
+        // while it is in an online room with other players).
+        public static readonly List<SentStream> SentStreams = new List<SentStream>();
         public static List<SentRpc> SentToOthers { get { return SentRpcs.FindAll(r => r.Target == RpcTarget.Others || r.Target == RpcTarget.OthersBuffered); } }
 
         // false: connecting fails at the next frame end with OnDisconnected(ConnectFailCause).
@@ -77,6 +98,7 @@ namespace Photon.Pun
             rooms.Clear();
             lobbySent.Clear();
             SentRpcs.Clear();
+            SentStreams.Clear();
             ConnectionPossible = true;
             ConnectFailCause = DisconnectCause.ExceptionOnConnect;
             Net.ResetAll();
@@ -226,6 +248,15 @@ namespace Photon.Pun
         {
             object[] copy = args == null ? new object[0] : (object[])args.Clone();
             Net.Deliver(() => Rpc.Execute(view, methodName, copy, sender));
+        }
+
+        // As the owner of that view on its own client: the stream its observed components wrote.
+        public static void SendStream(PhotonView view, params object[] data)
+        {
+            if (view == null || view.Owner == null || view.Owner.IsLocal) { Debug.LogError("PhotonServer.SendStream: not another client's view."); return; }
+            object[] copy = data == null ? new object[0] : (object[])data.Clone();
+            Player sender = view.Owner;
+            Net.Later(() => Net.Deliver(() => Net.ReadStream(view, copy, sender)));
         }
 
         // ---- the local client's connection ----

@@ -195,6 +195,8 @@ namespace Photon.Pun
             data.Add(obj);
         }
 
+        public object[] ToArray() { return data.ToArray(); }
+
         public object ReceiveNext()
         {
             if (IsWriting) { Debug.LogError("Error: you cannot read this stream that you are writing!"); return null; }

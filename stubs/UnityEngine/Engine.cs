@@ -128,6 +128,13 @@ namespace UnityEngine
             catch (TargetInvocationException e) { Debug.LogException(e.InnerException); }
         }
 
+        // A message to every behaviour on an active object, enabled or not (OnApplicationPause).
+        internal static void SendToAll(string name, params object[] args)
+        {
+            foreach (MonoBehaviour mb in behaviours.ToArray())
+                if (mb.awoken && !mb.destroyed && IsLive(mb.gameObject)) Send(mb, name, args);
+        }
+
         static void Call(Action action)
         {
             try { action(); }
@@ -444,6 +451,9 @@ namespace UnityEngine
         }
 
         internal static event Action ResetHooks;
+
+        // The app goes to the background (true) or comes back (false), as on a phone.
+        public static void ApplicationPause(bool paused) { Engine.SendToAll("OnApplicationPause", paused); }
 
         public static void PressKey(KeyCode key) { Input.Press(key); }
         public static void SetTouches(params Touch[] touches) { Input.SetTouches(touches); }
