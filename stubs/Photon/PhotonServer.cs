@@ -64,10 +64,10 @@ namespace Photon.Pun
         // Every RPC the local client sent while online (any target).
         public static readonly List<SentRpc> SentRpcs = new List<SentRpc>();
         // Those sent to Others/OthersBuffered: they never ran on the local client.
+        public static List<SentRpc> SentToOthers { get { return SentRpcs.FindAll(r => r.Target == RpcTarget.Others || r.Target == RpcTarget.OthersBuffered); } }
         // Every stream the local client's own observed views wrote (SerializationRate times a second
         // while it is in an online room with other players).
         public static readonly List<SentStream> SentStreams = new List<SentStream>();
-        public static List<SentRpc> SentToOthers { get { return SentRpcs.FindAll(r => r.Target == RpcTarget.Others || r.Target == RpcTarget.OthersBuffered); } }
 
         // false: connecting fails at the next frame end with OnDisconnected(ConnectFailCause).
         public static bool ConnectionPossible = true;
