@@ -522,6 +522,7 @@ public static class MapScene
         GameObject shiny = MapKit.Obj("ShinyProps", root.transform, new Vector3(-6f, 0f, -8f), MatchLayers.Baked);
         MapKit.Mesh(shiny, MatchAssets.Lit("ShinyBarrel"));
         MapKit.Obj("ShinyFlag", shiny.transform).AddComponent<SkinnedMeshRenderer>().material = MatchAssets.Lit("ShinyFlag");
+        MapKit.Mesh(MapKit.Obj("ShinyLabel", shiny.transform), MatchAssets.Unlit("ShinyLabel"));
         shiny.AddComponent<ObjectReflectionSetting>();
         Scenery["ObjectReflectionSetting"] = shiny;
     }

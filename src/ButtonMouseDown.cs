@@ -1,6 +1,6 @@
 /*
  * Runs the sibling Button's click listeners the instant a pointer presses this object, not on
- * release.
+ * release: the Button itself is switched off, so its own click does not run them again.
  */
 using UnityEngine; 
 using UnityEngine.EventSystems;
@@ -15,6 +15,7 @@ public class ButtonMouseDown : MonoBehaviour, IPointerDownHandler
     private void Start()
     {
         btn = GetComponent<Button>();
+        btn.enabled = false;
     }
 
     public void OnPointerDown(PointerEventData eventData)

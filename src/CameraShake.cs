@@ -43,6 +43,8 @@ public class CameraShake : MonoBehaviour
 
         if (distance < effectiveDistance)
         {
+            // A new shake replaces the one still running, so its ending cannot cut this one short.
+            StopAllCoroutines();
             StartCoroutine(CamShakeLoop());
         }
     }

@@ -132,13 +132,14 @@ public class CharacterMovement : MonoBehaviour
         // of a collider.
         if (Physics.Raycast(transform.position + Vector3.up * 0.1f, Vector3.down, 0.2f))
         {
-            if (!onGround)
+            if (!onGround || falling)
             {
                 onGround = true;
                 if (falling)
                 {
                     // A landing counts only when the character is not rising fast. Right after a
-                    // jump the rays still hit, but the upward speed of 5 blocks a false landing.
+                    // jump the rays still hit, but the upward speed of 5 blocks a false landing; the
+                    // check runs again on each step while the ray hits and the character falls.
                     if (rb.velocity.y < 1)
                     {
                         falling = false;

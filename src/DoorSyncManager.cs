@@ -110,7 +110,7 @@ public class DoorSyncManager : MonoBehaviour
 				doorState = shouldDoorState;
 			}
 
-			hinge.transform.localRotation = Quaternion.Euler(new Vector3(hinge.transform.localRotation.x, (doorState * 90), hinge.transform.localRotation.z));
+			hinge.transform.localRotation = Quaternion.Euler(new Vector3(hinge.transform.localEulerAngles.x, (doorState * 90), hinge.transform.localEulerAngles.z));
 		}
 	}
 

@@ -62,6 +62,7 @@ public class FireSphere : MonoBehaviour
         if (hasLight)
         {
             light.transform.SetParent(null);
+            Destroy(light.gameObject, 2f);
         }
         transform.position = Vector3.down * 999;
         yield return new WaitForSeconds(2f);
@@ -78,7 +79,7 @@ public class FireSphere : MonoBehaviour
             light.intensity = Mathf.Lerp(light.intensity, maxLightIntensity * lightIntensity, Time.deltaTime * 5);
             audioSource.volume = light.intensity / maxLightIntensity;
         }
-        if(!rb.isKinematic && rb.IsSleeping())
+        if(photonView.IsMine && !rb.isKinematic && rb.IsSleeping())
         {
             photonView.RPC("SyncPosition", RpcTarget.All, transform.position);
         }

@@ -39,7 +39,7 @@ public class GlowBlinker : MonoBehaviour
     {
         yield return new WaitForSeconds(timeLeft / 10);
         glowPs.SetActive(!glowPs.activeSelf);
-        if (timeLeft != 0)
+        if (timeLeft > 0)
         {
             StartCoroutine(TimerBlink());
         }

@@ -60,6 +60,7 @@ public class InGameTimeManager : MonoBehaviour
     public GameObject Ghost;
 
     ZombieModeManager zombieModeManager;
+    GameObject toggledCanvas;
 
     void Awake()
     {
@@ -112,7 +113,8 @@ public class InGameTimeManager : MonoBehaviour
 
         if (Input.GetKeyDown(KeyCode.Backspace))
         {
-            FindObjectOfType<Canvas>().gameObject.SetActive(!FindObjectOfType<Canvas>().gameObject.activeSelf);
+            if (toggledCanvas == null) toggledCanvas = FindObjectOfType<Canvas>().gameObject;
+            toggledCanvas.SetActive(!toggledCanvas.activeSelf);
             Cursor.visible = !Cursor.visible;
         }
 

@@ -62,7 +62,7 @@ public class KD_Tracker : MonoBehaviour
         {
             if (PhotonNetwork.CurrentRoom.CustomProperties[playerUniqueId] == null)
             {
-                PhotonNetwork.CurrentRoom.SetCustomProperties(new Hashtable { { playerUniqueId, JsonUtility.ToJson(new PlayerKD() { n = PhotonNetwork.LocalPlayer.NickName, k = 1, d = 0, l = GetInitialLives() }) } });
+                PhotonNetwork.CurrentRoom.SetCustomProperties(new Hashtable { { playerUniqueId, JsonUtility.ToJson(new PlayerKD() { n = PhotonNetwork.LocalPlayer.NickName, k = 1, d = 0, l = GetInitialLives(), t = (int)PhotonNetwork.LocalPlayer.CustomProperties["team"] }) } });
             }
             else
             {
@@ -84,7 +84,7 @@ public class KD_Tracker : MonoBehaviour
         {
             if (PhotonNetwork.CurrentRoom.CustomProperties[playerUniqueId] == null)
             {
-                PhotonNetwork.CurrentRoom.SetCustomProperties(new Hashtable { { playerUniqueId, JsonUtility.ToJson(new PlayerKD() { n = PhotonNetwork.LocalPlayer.NickName, k = 0, d = 1, l = GetInitialLives() }) } });
+                PhotonNetwork.CurrentRoom.SetCustomProperties(new Hashtable { { playerUniqueId, JsonUtility.ToJson(new PlayerKD() { n = PhotonNetwork.LocalPlayer.NickName, k = 0, d = 1, l = GetInitialLives() - 1, t = (int)PhotonNetwork.LocalPlayer.CustomProperties["team"] }) } });
             }
             else
             {

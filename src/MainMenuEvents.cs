@@ -192,7 +192,7 @@ public class MainMenuEvents : MonoBehaviourPunCallbacks
 
     private void Update()
     {
-        if (Input.GetKeyDown(KeyCode.R))
+        if (Input.GetKeyDown(KeyCode.R) && !FindObjectsOfType<InputField>().Any(field => field.isFocused))
             Refresh();
         if (Input.GetKeyDown(KeyCode.Escape))
             PromptExitGame();
@@ -752,9 +752,13 @@ public class MainMenuEvents : MonoBehaviourPunCallbacks
         {
             TooLateToRejoin();      // this happens because make sure you have setEmptyRoomTtl after the user has joined                    
         }
-        else if (returnCode == 32765)  // when game is closed, dont allow users to join
+        else if (returnCode == 32765)  // when game is full
         {
             ShowGameFull();
+        }
+        else if (returnCode == 32764)  // when game is closed, dont allow users to join
+        {
+            ShowClosedGame();
         }
         else if (returnCode == 32758) // when network disconnects while lobby screen
         {

@@ -4,8 +4,8 @@
  * Awake reads InfoContainer.backToMenuReason, shows any matching pop-up and resets the reason to
  * none, so each pop-up appears once. The public load methods set the loading sprite, the static
  * LoadingMap and the join flags. They then start a coroutine that waits a second before loading
- * the scene asynchronously. loadingScene stops a second game load from starting while one is
- * already running.
+ * the scene asynchronously. While one game load is already running (loadingScene), a second
+ * request is ignored whole.
  */
 using System.Collections;
 using System.Collections.Generic;
@@ -133,6 +133,7 @@ public class MainMenuOverlayManager : MonoBehaviour
 
     public void LoadGameScene(GameRoom.Map map)
     {
+        if (loadingScene) return;
         SetLoadingImage(map);
         // These static flags tell the loaded scene whether to join a named room; here joining is
         // off, while LoadGameSceneThenJoin turns it on and stores the room name.
@@ -142,6 +143,7 @@ public class MainMenuOverlayManager : MonoBehaviour
 
     public void LoadGameSceneThenJoin(string roomName, GameRoom.Map map)
     {
+        if (loadingScene) return;
         SetLoadingImage(map);
         InfoContainer.lateJoinToOpenRoom = true;
         InfoContainer.joiningRoomName = roomName;

@@ -12,7 +12,8 @@ public class ObjectReflectionSetting : MonoBehaviour
                 {
                     for (int i = 0; i < InGameQuality.instance.settingsData.shadersToReplace.Length; i++)
                     {
-                        mat.shader = InGameQuality.instance.settingsData.replacedShader;
+                        if (mat.shader == InGameQuality.instance.settingsData.shadersToReplace[i])
+                            mat.shader = InGameQuality.instance.settingsData.replacedShader;
                     }
                 }
             }
@@ -23,7 +24,8 @@ public class ObjectReflectionSetting : MonoBehaviour
                 {
                     for (int i = 0; i < InGameQuality.instance.settingsData.shadersToReplace.Length; i++)
                     {
-                        mat.shader = InGameQuality.instance.settingsData.replacedShader;
+                        if (mat.shader == InGameQuality.instance.settingsData.shadersToReplace[i])
+                            mat.shader = InGameQuality.instance.settingsData.replacedShader;
                     }
                 }
             }

@@ -420,16 +420,20 @@ public class ScoreboardManager : MonoBehaviourPunCallbacks
     {
         int t0 = 0;
         int t1 = 0;
+        int n0 = 0;
+        int n1 = 0;
 
         for (int i = 0; i < scoreBoardEntries.Count; i++)
         {
             if (scoreBoardEntries[i].team == 0)
             {
                 t0 += scoreBoardEntries[i].lives;
+                n0++;
             }
             else if (scoreBoardEntries[i].team == 1)
             {
                 t1 += scoreBoardEntries[i].lives;
+                n1++;
             }
         }
 
@@ -451,8 +455,8 @@ public class ScoreboardManager : MonoBehaviourPunCallbacks
             SU_ScoreBoard.TeamNameAnimator.SetInteger("firstTeam", 1);
         }
 
-        ///   Check Game over : survival
-        if(t0 == 0 || t1 == 0)
+        ///   Check Game over : survival, when a team with players has no lives left
+        if((n0 > 0 && t0 == 0) || (n1 > 0 && t1 == 0))
         {
             inGameTimeManager.GameOverEvents();
         }

@@ -46,7 +46,7 @@ public class TipsManager : MonoBehaviour
 
     string[] DivideStringToLines(string str)
     {
-        string[] result = str.Split(new string[] { "\r\n", "\r", "\n" }, System.StringSplitOptions.None);
+        string[] result = str.Split(new string[] { "\r\n", "\r", "\n" }, System.StringSplitOptions.RemoveEmptyEntries);
         return result;
     }
 }

@@ -109,14 +109,14 @@ public class ZombieController : MonoBehaviour
         }
 
 
-        if (shouldAttack && !animatingEmerge)
+        if (shouldAttack && !animatingEmerge && !isDead)
         {
             zombieAnimator.AnimateAttack();
         }
 
-        // The hand collider follows shouldAttack every frame, so it is live only while the last
-        // range check put the target within attackRange.
-        attackHand.enabled = shouldAttack;
+        // The hand collider follows shouldAttack every frame, so it is live only while the zombie
+        // is alive and the last range check put the target within attackRange.
+        attackHand.enabled = shouldAttack && !isDead;
         emergePs.SetActive(animatingEmerge);
 
         // DEBUG ---
@@ -241,15 +241,14 @@ public class ZombieController : MonoBehaviour
         // Ground counts as under the feet when a hit lies within 0.1 unit below the origin.
         if (Physics.Raycast(transform.position + Vector3.up * 0.1f, Vector3.down, 0.2f))
         {
-            if (!onGround)
+            if (!onGround || falling)
             {
                 onGround = true;
                 
                 if (falling)
                 {
-                    // Falling ends only if vertical speed is under 1 on the frame ground is first
-                    // found. Because onGround is already set by then, a faster contact leaves
-                    // falling true until the feet leave the ground and find it again.
+                    // Falling ends on the first frame with ground under the feet and vertical
+                    // speed under 1; a faster contact is checked again on the next frames.
                     if (rb.velocity.y < 1)
                     {
                         falling = false;

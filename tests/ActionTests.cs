@@ -86,13 +86,25 @@ public class ActionTests
         Assert.Equal("Land", me.GetComponent<AudioSource>().clip.name);
         Assert.Equal(0f, me.transform.position.y, 2);
 
+        // a running jump onto a ledge whose top the feet reach while still rising fast: it lands there
+        CnInputManager.SetAxis("Vertical", 1f);
+        EngineHost.RunFor(0.2f);
+        CnInputManager.PressButton("Jump");
+        EngineHost.Step();
+        var ledge = new GameObject("Ledge");
+        ledge.transform.position = me.transform.position + new Vector3(0f, 0.6f, 8f);
+        ledge.AddComponent<BoxCollider>().size = new Vector3(4f, 1.2f, 10f);
+        Assert.True(EngineHost.RunUntil(() => move.canMove, 0.6f));
+        Assert.InRange(me.transform.position.y, 1.15f, 1.3f);
+        CnInputManager.SetAxis("Vertical", 0f);
+
         me.transform.position = new Vector3(0f, 0f, 28f);   // 2 before the ground's edge
         EngineHost.Step(3);
         CnInputManager.SetAxis("Vertical", 1f);
         Assert.True(EngineHost.RunUntil(() => move.falling, 1f));
         Assert.False(move.canMove);
         Assert.Equal(1, Body(me).GetInteger("inAir"));
-        Assert.Equal(new[] { -1, 2, 1 }, PhotonServer.SentRpcs.Where(r => r.Method == "SyncInAirState").Select(r => (int)r.Args[3]));
+        Assert.Equal(new[] { -1, 2, -1, 2, 1 }, PhotonServer.SentRpcs.Where(r => r.Method == "SyncInAirState").Select(r => (int)r.Args[3]));
         Assert.Equal("", World.Errors());
     }
 

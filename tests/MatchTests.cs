@@ -176,6 +176,19 @@ public class MatchTests
     }
 
     [Fact]
+    public void G10_TeamSurvivalEndsWhenATeamIsOut()
+    {
+        World.Match(GameRoom.GameType.TeamSurvival);
+        int myTeam = (int)PhotonNetwork.LocalPlayer.CustomProperties["team"];
+        Pointer.Click(MapScene.Buttons["_ToggleScoreboard_Button"].gameObject);
+        EngineHost.RunFor(0.1f);
+        Assert.False(World.Find<InGameTimeManager>().gameOver);   // no one in the other team yet
+        PhotonServer.SetRoomProperties(new Hashtable { { "#77", JsonUtility.ToJson(new PlayerKD { n = "Rival", l = 0, d = 1, t = 1 - myTeam }) } });
+        EngineHost.Step();
+        Assert.True(World.Find<InGameTimeManager>().gameOver);
+    }
+
+    [Fact]
     public void G11_NotificationsAndChat()
     {
         World.Match();
@@ -291,6 +304,16 @@ public class MatchTests
         Assert.Same(ui.voiceChatButtonSprites[0], ui.voiceChatButtonImg.sprite);
         Pointer.Click(MapScene.Buttons["_ToggleVoiceSettings"].gameObject);
         Assert.Same(ui.voiceChatButtonSprites[1], ui.voiceChatButtonImg.sprite);
+
+        // Backspace hides a canvas, and again shows the same one
+        Canvas[] shown = Object.FindObjectsOfType<Canvas>();
+        EngineHost.PressKey(KeyCode.Backspace);
+        EngineHost.Step();
+        Assert.Equal(shown.Length - 1, Object.FindObjectsOfType<Canvas>().Length);
+        EngineHost.PressKey(KeyCode.Backspace);
+        EngineHost.Step();
+        Assert.All(shown, c => Assert.True(c.gameObject.activeInHierarchy));
+        Assert.Equal("", World.Errors());
     }
 
     [Fact]

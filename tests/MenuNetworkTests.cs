@@ -420,7 +420,10 @@ public class MenuNetworkTests
         Assert.Equal((int)GameRoom.RoomState.Open, PhotonNetwork.CurrentRoom.CustomProperties["RoomState"]);
         Assert.True((double)PhotonNetwork.CurrentRoom.CustomProperties["StartTime"] > 0);
         Assert.True(World.Find<MainMenuOverlayManager>().loadingOverlayScreen.shouldVisible);
+        Dropdowns.MapDropDown.value = 2;   // a map picked while the first loads is not loaded
+        EngineHost.Step(2);
         Assert.True(EngineHost.RunUntil(() => SceneManager.GetActiveScene().name == "Map Three", 3f));
+        Assert.Equal(GameRoom.Map.MapThree, MainMenuOverlayManager.LoadingMap);
 
         World.Menu();
         CreateRoom("Closed");

@@ -74,6 +74,22 @@ public class MenuScreensTests
     }
 
     [Fact]
+    public void M5_RefreshKeyNotWhileTyping()
+    {
+        World.Menu();
+        World.Click("_CreateMenu_Button");
+        InputField roomName = MenuScene.Main.GetComponent<MainMenuEvents>().roomNameInput;
+        roomName.ActivateInputField();
+        EngineHost.PressKey(KeyCode.R);
+        EngineHost.Step();
+        Assert.True(Photon.Pun.PhotonNetwork.InLobby);
+        roomName.Type("Room");
+        EngineHost.PressKey(KeyCode.R);
+        EngineHost.Step();
+        Assert.False(Photon.Pun.PhotonNetwork.InLobby);
+    }
+
+    [Fact]
     public void M15_CustomiseCharacter()
     {
         World.Fresh();

@@ -130,6 +130,9 @@ public class ZombieTutorialTests
         Assert.False(me.isDead);
         Assert.False(blown.GetComponent<Collider>().enabled);
         Assert.Same(blown.zombieRagdoll.zombieDeathClip, blown.intervalSoundPlayer.audioSource.clip);
+        me.transform.position = blown.transform.position;   // within its reach, the corpse does not strike
+        EngineHost.RunFor(0.3f);
+        Assert.False(blown.attackHand.enabled);
 
         // three stabs of the player's knife in quick succession
         ZombieController stabbed = zombies[1];
@@ -321,6 +324,7 @@ public class ZombieTutorialTests
         Assert.Equal("Standard", Shader(floor));
         Assert.Equal("Mobile/Diffuse", Shader(shiny));
         Assert.Equal("Mobile/Diffuse", shiny.GetComponentInChildren<SkinnedMeshRenderer>().material.shader.name);
+        Assert.Equal("Unlit/Color", Shader(shiny.transform.Find("ShinyLabel").gameObject));   // not in the replace list
         Assert.Equal("", World.Errors());
     }
 
@@ -485,6 +489,10 @@ public class ZombieTutorialTests
         Assert.True(doorButton.gameObject.activeSelf);
         Assert.Equal(Animator.StringToHash("PopUp"), pop.playedStateHash);
         Pointer.Down(doorButton.gameObject);
+        EngineHost.RunFor(0.5f);
+        Assert.Equal(90f, Quaternion.Angle(Quaternion.identity, MapScene.Doors[0].transform.GetChild(0).localRotation), 0);
+        Pointer.Up(doorButton.gameObject);
+        doorButton.OnPointerClick(new PointerEventData());   // released on the button: the door stays open
         EngineHost.RunFor(0.5f);
         Assert.Equal(90f, Quaternion.Angle(Quaternion.identity, MapScene.Doors[0].transform.GetChild(0).localRotation), 0);
         Assert.Equal("", World.Errors());

@@ -154,6 +154,7 @@ namespace UnityEngine
         internal Action onUpdate, onLateUpdate, onFixedUpdate;
 
         public Coroutine StartCoroutine(IEnumerator routine) { return Engine.StartCoroutine(this, routine); }
+        public void StopAllCoroutines() { Engine.StopCoroutines(this); }
         public void Invoke(string methodName, float time) { Engine.Invoke(this, methodName, time); }
         public void CancelInvoke(string methodName) { Engine.CancelInvoke(this, methodName); }
         public void CancelInvoke() { Engine.CancelInvoke(this, null); }

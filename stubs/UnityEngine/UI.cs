@@ -268,6 +268,8 @@ namespace UnityEngine.UI
         public SubmitEvent onEndEdit = new SubmitEvent();
         public OnChangeEvent onValueChanged = new OnChangeEvent();
 
+        public bool isFocused { get; private set; }
+
         public string text
         {
             get { return current; }
@@ -280,10 +282,14 @@ namespace UnityEngine.UI
             }
         }
 
+        // Host side: a user selecting the field to type in it.
+        public void ActivateInputField() { isFocused = true; }
+
         // Host side: a user typing text and leaving the field.
         public void Type(string typed)
         {
             text = typed;
+            isFocused = false;
             onEndEdit.Invoke(current);
         }
     }
