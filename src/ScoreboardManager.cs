@@ -54,7 +54,7 @@ public class ScoreboardManager : MonoBehaviourPunCallbacks
     {
         if(PhotonNetwork.CurrentRoom != null)
         {
-            gameType = (GameRoom.GameType)((int)((RoomInfo)PhotonNetwork.CurrentRoom).CustomProperties["GameType"]);
+            gameType = (GameRoom.GameType)((int)PhotonNetwork.CurrentRoom.CustomProperties["GameType"]);
 
             gotGameType = true;
 
@@ -76,7 +76,7 @@ public class ScoreboardManager : MonoBehaviourPunCallbacks
             return;
         }
 
-        foreach (string key in ((RoomInfo)PhotonNetwork.CurrentRoom).CustomProperties.Keys)
+        foreach (string key in PhotonNetwork.CurrentRoom.CustomProperties.Keys)
         {
             if (key.ToString()[0].ToString() == "#")
             {
@@ -317,7 +317,7 @@ public class ScoreboardManager : MonoBehaviourPunCallbacks
         if (entry_index != -1)
         {
 
-            switch ((int)((RoomInfo)PhotonNetwork.CurrentRoom).CustomProperties["GameType"])
+            switch ((int)PhotonNetwork.CurrentRoom.CustomProperties["GameType"])
             {
                 case 0:
                     break;
@@ -488,7 +488,7 @@ public class ScoreboardManager : MonoBehaviourPunCallbacks
         }
 
         ///  Blink for player team or individual
-        if (GameTypeData.GetGameTypeProperties((GameRoom.GameType)((int)((RoomInfo)PhotonNetwork.CurrentRoom).CustomProperties["GameType"])).hasTeams)
+        if (GameTypeData.GetGameTypeProperties((GameRoom.GameType)((int)PhotonNetwork.CurrentRoom.CustomProperties["GameType"])).hasTeams)
         {
             InGameOverlayManager.instance.ScoreboardOverlayScreen.images.Add(bg);
         }
@@ -544,7 +544,7 @@ public class ScoreboardManager : MonoBehaviourPunCallbacks
         int my_deaths = scoreBoardEntries.Find(x => x.UID == myUID).deaths;
         int my_diff = my_kills - my_deaths;
 
-        foreach (string key in ((RoomInfo)PhotonNetwork.CurrentRoom).CustomProperties.Keys)
+        foreach (string key in PhotonNetwork.CurrentRoom.CustomProperties.Keys)
         {
             if (key.ToString()[0].ToString() == "#")
             {
@@ -586,7 +586,7 @@ public class ScoreboardManager : MonoBehaviourPunCallbacks
     public int GetPlayersWereInRoom()
     {
         int count = 0;
-        foreach (string key in ((RoomInfo)PhotonNetwork.CurrentRoom).CustomProperties.Keys)
+        foreach (string key in PhotonNetwork.CurrentRoom.CustomProperties.Keys)
         {
             if (key.ToString()[0].ToString() == "#")
             {
