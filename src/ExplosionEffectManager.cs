@@ -60,7 +60,7 @@ public class ExplosionEffectManager : MonoBehaviour
         List<PhotonView> hitPhotonViews = new List<PhotonView>();
         List<PhotonView> hitCharacterPhotonViews = new List<PhotonView>();
         List<CharacterNetworkManager> hitCharacterNetworkManagers = new List<CharacterNetworkManager>();
-        List<ZombieRagdoll> ZombieRagdoll = new List<ZombieRagdoll>();
+        List<ZombieRagdoll> hitZombieRagdolls = new List<ZombieRagdoll>();
 
         foreach (var col in filteredCols)
         {
@@ -89,7 +89,7 @@ public class ExplosionEffectManager : MonoBehaviour
 
             if(hitObject.GetComponent<ZombieController>() != null)
             {
-                ZombieRagdoll.Add(hitObject.transform.GetChild(0).GetComponent<ZombieRagdoll>());
+                hitZombieRagdolls.Add(hitObject.transform.GetChild(0).GetComponent<ZombieRagdoll>());
             }
         }
         foreach (var hitCharacter in hitCharacterNetworkManagers)
@@ -102,7 +102,7 @@ public class ExplosionEffectManager : MonoBehaviour
             }
            
         }
-        foreach (var zombie in ZombieRagdoll)
+        foreach (var zombie in hitZombieRagdolls)
         {
             zombie.KillZombie(Vector3.zero);
             zombie.AddExplosiveForce(explosionForce, transform.position, explosionRadius, upwardsModifier);

@@ -51,7 +51,7 @@ public class ImpulseEffectManager : MonoBehaviour
         List<PhotonView> hitPhotonViews = new List<PhotonView>();
         List<PhotonView> hitCharacterPhotonViews = new List<PhotonView>();
         List<CharacterNetworkManager> hitCharacterNetworkManagers = new List<CharacterNetworkManager>();
-        List<ZombieRagdoll> ZombieRagdoll = new List<ZombieRagdoll>();
+        List<ZombieRagdoll> hitZombieRagdolls = new List<ZombieRagdoll>();
 
         foreach (var col in filteredCols)
         {
@@ -80,14 +80,14 @@ public class ImpulseEffectManager : MonoBehaviour
 
             if (hitObject.GetComponent<ZombieController>() != null)
             {
-                ZombieRagdoll.Add(hitObject.transform.GetChild(0).GetComponent<ZombieRagdoll>());
+                hitZombieRagdolls.Add(hitObject.transform.GetChild(0).GetComponent<ZombieRagdoll>());
             }
         }
         foreach (var hitCharacter in hitCharacterNetworkManagers)
         {
             hitCharacter.CallImpulseThrowSync(explosionForce, transform.position, explosionRadius, upwardsModifier);
         }
-        foreach (var zombie in ZombieRagdoll)
+        foreach (var zombie in hitZombieRagdolls)
         {
             zombie.ImpuseEffect(explosionForce, transform.position, explosionRadius, upwardsModifier);
         }

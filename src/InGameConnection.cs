@@ -167,9 +167,9 @@ public class InGameConnection : MonoBehaviourPunCallbacks {
         GotBackConnected();
 
         FirstConnectEvents();
-        foreach (CharacterNetworkManager a in FindObjectsOfType<CharacterNetworkManager>()) {
-            if (a.isMine) {
-                a.ReconnectRagdollCheck();
+        foreach (CharacterNetworkManager character in FindObjectsOfType<CharacterNetworkManager>()) {
+            if (character.isMine) {
+                character.ReconnectRagdollCheck();
             }
         }
 	}
@@ -219,11 +219,11 @@ public class InGameConnection : MonoBehaviourPunCallbacks {
     }
 
     void SetPlayerCharacterActive(Player targetPlayer, bool state) {
-        foreach (CharacterNetworkManager a in FindObjectsOfType<CharacterNetworkManager>()) {
-            if (a.photonView.Owner == targetPlayer) {
-                a.GetComponent<Rigidbody>().isKinematic = !state;
-                a.GetComponent<Collider>().enabled = state;
-                a.connectionLostIcon.SetActive(!state);
+        foreach (CharacterNetworkManager character in FindObjectsOfType<CharacterNetworkManager>()) {
+            if (character.photonView.Owner == targetPlayer) {
+                character.GetComponent<Rigidbody>().isKinematic = !state;
+                character.GetComponent<Collider>().enabled = state;
+                character.connectionLostIcon.SetActive(!state);
             }
         }
     }

@@ -214,9 +214,9 @@ public class InGameTimeManager : MonoBehaviour
         }
         else
         {
-            int a = PlayerPrefs.GetInt("AppPauseTime", 0);
-            int b = GetEpochTime();
-            if ((b - a) > 30)
+            int pauseTime = PlayerPrefs.GetInt("AppPauseTime", 0);
+            int currentTime = GetEpochTime();
+            if ((currentTime - pauseTime) > 30)
             {
                 if (PhotonNetwork.CurrentRoom != null)
                 {

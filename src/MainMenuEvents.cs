@@ -231,18 +231,18 @@ public class MainMenuEvents : MonoBehaviourPunCallbacks
         // even after those 20 seconds ,if no one joins, the match wont start because no one exists any to host the game.
         if (PhotonNetwork.Time != 0)
         {
-            int tmp_int = 0;
+            int roomState = 0;
             if (GameTypeData.GetGameTypeProperties((GameRoom.GameType)(int)PhotonNetwork.CurrentRoom.CustomProperties["GameType"]).isOpenGameType)
             {
-                tmp_int = (int)GameRoom.RoomState.Open;
+                roomState = (int)GameRoom.RoomState.Open;
             }
             else
             {
-                tmp_int = (int)GameRoom.RoomState.Closed;
+                roomState = (int)GameRoom.RoomState.Closed;
             }
 
             ExitGames.Client.Photon.Hashtable customProp = new ExitGames.Client.Photon.Hashtable();
-            customProp.Add("RoomState", tmp_int);
+            customProp.Add("RoomState", roomState);
             customProp.Add("StartTime", PhotonNetwork.Time);
             PhotonNetwork.CurrentRoom.SetCustomProperties(customProp);
             // After these, you see that all the RoomState are updated with new updates and RoomLobbyPlayerSpawner will destroy previous player and spawn the new play screen character

@@ -54,12 +54,12 @@ public class MatchStats
         InfoContainer.lastMatchStats = matchStats;
         InfoContainer.lastExp = currExp;
 
-        int currentExp = CalculateExpGained(matchStats);
+        int expGained = CalculateExpGained(matchStats);
 
-        currExp += currentExp;
+        currExp += expGained;
         InfoContainer.currentExp = currExp;
 
-        Debug.Log("Exp Gained : " + currentExp);
+        Debug.Log("Exp Gained : " + expGained);
         Debug.Log("Curr Exp : " + currExp);
 
         ZPlayerPrefs.SetInt("currExp", currExp);

@@ -43,11 +43,8 @@ public class TutorialLauncher : MonoBehaviourPunCallbacks
         customProperties.Add("RoomLives", 0);
         customProperties.Add("StartTime", 0);
         roomOptions.CustomRoomProperties = customProperties;
-        string[] strings = new string[3];
-        strings[0] = "GameType";
-        strings[1] = "Map";
-        strings[2] = "RoomState";
-        roomOptions.CustomRoomPropertiesForLobby = strings;
+        string[] roomPropInLobby = { "GameType", "Map", "RoomState" };
+        roomOptions.CustomRoomPropertiesForLobby = roomPropInLobby;
 
         PhotonNetwork.CreateRoom("tut", roomOptions);
 

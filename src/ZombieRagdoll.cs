@@ -127,11 +127,11 @@ public class ZombieRagdoll : MonoBehaviour
 
         // GetComponentsInChildren includes this object's own colliders and skips inactive
         // children.
-        Collider[] rbs = GetComponentsInChildren<Collider>();
+        Collider[] cols = GetComponentsInChildren<Collider>();
 
-        foreach (Collider rb in rbs)
+        foreach (Collider col in cols)
         {
-            colliders.Add(rb);
+            colliders.Add(col);
         }
     }
 
@@ -166,9 +166,9 @@ public class ZombieRagdoll : MonoBehaviour
 
     public void SetCollidersActive(bool state)
     {
-        foreach (Collider rb in colliders)
+        foreach (Collider col in colliders)
         {
-            rb.enabled = state;
+            col.enabled = state;
         }
     }
 
@@ -186,9 +186,9 @@ public class ZombieRagdoll : MonoBehaviour
 
     private void SetCollidersIsTrigger(bool state)
     {
-        foreach (Collider rb in colliders)
+        foreach (Collider col in colliders)
         {
-            rb.isTrigger = state;
+            col.isTrigger = state;
         }
     }
 }
