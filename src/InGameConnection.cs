@@ -152,7 +152,7 @@ public class InGameConnection : MonoBehaviourPunCallbacks {
     }
 
     void CheckForTime() {
-        if (!InfoContainer.lateJoinToOpenRoom && ((PhotonNetwork.Time - (double)PhotonNetwork.CurrentRoom.CustomProperties["StartTime"]) > 12)) {
+        if (!InfoContainer.lateJoinToOpenRoom && ((PhotonNetwork.Time - (double)PhotonNetwork.CurrentRoom.CustomProperties["StartTime"]) > InfoContainer.MatchStartTime)) {
             Invoke("ItsTooLateToJoin", 1);
         }
     }

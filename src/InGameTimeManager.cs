@@ -257,7 +257,7 @@ public class InGameTimeManager : MonoBehaviour
     }
 
     void CountTime() {
-        matchTimer = startTime + matchTotalTime + 12 - PhotonNetwork.Time;
+        matchTimer = startTime + matchTotalTime + InfoContainer.MatchStartTime - PhotonNetwork.Time;
         matchTimerInt = (int)matchTimer;
         int mins = (int)(((float)matchTimer / 60));
         int secs = (int)(((float)matchTimer % 60));

@@ -99,7 +99,7 @@ public class MatchEndResultsVisualiser : MonoBehaviour
 
         if (InfoContainer.lastMatchStats.kills > 0)
         {
-            killsExp.text = "+ " + (InfoContainer.lastMatchStats.kills * 5).ToString() + " Exp";
+            killsExp.text = "+ " + (InfoContainer.lastMatchStats.kills * MatchStats.killsExpMultiplier).ToString() + " Exp";
         }else
         {
             killsExp.text = string.Empty;
@@ -107,7 +107,7 @@ public class MatchEndResultsVisualiser : MonoBehaviour
 
         if (InfoContainer.lastMatchStats.kills > InfoContainer.lastMatchStats.deaths)
         {
-            scoreExp.text = "+ " + ((InfoContainer.lastMatchStats.kills - InfoContainer.lastMatchStats.deaths) * 10).ToString() + " Exp";
+            scoreExp.text = "+ " + ((InfoContainer.lastMatchStats.kills - InfoContainer.lastMatchStats.deaths) * MatchStats.scoreExpMultiplier).ToString() + " Exp";
         }else
         {
             scoreExp.text = string.Empty;
@@ -116,7 +116,7 @@ public class MatchEndResultsVisualiser : MonoBehaviour
         if (InfoContainer.lastMatchStats.completed)
         {
             matchCompleted.text = "Yes";
-            matchCompletedExp.text = "+ " + 50 + " Exp";
+            matchCompletedExp.text = "+ " + MatchStats.matchCompleteExp + " Exp";
         }
         else
         {
@@ -127,7 +127,7 @@ public class MatchEndResultsVisualiser : MonoBehaviour
         if (InfoContainer.lastMatchStats.winner)
         {
             nailedIt.text = "Yuss !";
-            nailedItExp.text = "+ " + 100 + " Exp";
+            nailedItExp.text = "+ " + MatchStats.matchWinExp + " Exp";
         }
         else
         {

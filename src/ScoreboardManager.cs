@@ -319,18 +319,18 @@ public class ScoreboardManager : MonoBehaviourPunCallbacks
 
             switch ((int)PhotonNetwork.CurrentRoom.CustomProperties["GameType"])
             {
-                case 0:
+                case (int)GameRoom.GameType.OpenDeathmatch:
                     break;
-                case 1:
+                case (int)GameRoom.GameType.OpenTeamDeathmatch:
                     break;
-                case 2:
+                case (int)GameRoom.GameType.Deathmatch:
                     break;
-                case 3:
+                case (int)GameRoom.GameType.TeamDeathmatch:
                     break;
-                case 4:
+                case (int)GameRoom.GameType.Survival:
                     RemoveItemFromSU_ScoreBoard(entry_index);
                     break;
-                case 5:
+                case (int)GameRoom.GameType.TeamSurvival:
                     RemoveItemFromSU_ScoreBoard(entry_index);
                     break;
             }

@@ -37,7 +37,7 @@ public class TutorialLauncher : MonoBehaviourPunCallbacks
         roomOptions.CleanupCacheOnLeave = false;
         ExitGames.Client.Photon.Hashtable customProperties = new ExitGames.Client.Photon.Hashtable();
         customProperties.Add("GameType", 0);
-        customProperties.Add("Map", -1);
+        customProperties.Add("Map", (int)GameRoom.Map.none);
         customProperties.Add("RoomState", 0);
         customProperties.Add("RoomTime", 0);
         customProperties.Add("RoomLives", 0);
@@ -50,7 +50,7 @@ public class TutorialLauncher : MonoBehaviourPunCallbacks
 
         Room currentRoom = PhotonNetwork.CurrentRoom;
         ExitGames.Client.Photon.Hashtable stateProperties = new ExitGames.Client.Photon.Hashtable();
-        stateProperties.Add("RoomState", 1);
+        stateProperties.Add("RoomState", (int)GameRoom.RoomState.Open);
         stateProperties.Add("StartTime", PhotonNetwork.Time);
 
         currentRoom.SetCustomProperties(stateProperties);
