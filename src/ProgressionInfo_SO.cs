@@ -35,9 +35,7 @@ public class ProgressionInfo_SO : ScriptableObject
         }
 
         float exp = expCurve.Evaluate(raio) * lastMaxExp;
-        int intExp = (int)exp;
-
-        return intExp;
+        return (int)exp;
     }
 
     public int GetLevelByExp(int exp)

@@ -247,7 +247,7 @@ public class ScoreboardManager : MonoBehaviourPunCallbacks
         entry.transform.GetChild(index++).GetComponent<Text>().text = scoreBoardEntry.name;
         entry.transform.GetChild(index++).GetComponent<Text>().text = scoreBoardEntry.kills.ToString();
         entry.transform.GetChild(index++).GetComponent<Text>().text = scoreBoardEntry.deaths.ToString();
-        entry.transform.GetChild(index++).GetComponent<Text>().text = (index = scoreBoardEntry.kills - scoreBoardEntry.deaths).ToString();
+        entry.transform.GetChild(index++).GetComponent<Text>().text = (scoreBoardEntry.kills - scoreBoardEntry.deaths).ToString();
 
         SetBgIfHasTeams(entry, scoreBoardEntry);
 

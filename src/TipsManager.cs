@@ -46,7 +46,6 @@ public class TipsManager : MonoBehaviour
 
     string[] DivideStringToLines(string str)
     {
-        string[] result = str.Split(new string[] { "\r\n", "\r", "\n" }, System.StringSplitOptions.RemoveEmptyEntries);
-        return result;
+        return str.Split(new string[] { "\r\n", "\r", "\n" }, System.StringSplitOptions.RemoveEmptyEntries);
     }
 }
