@@ -64,7 +64,7 @@ public class UIManager : MonoBehaviour
         int ItemIndex = 0;
         foreach (InventoryItem i in items)
         {
-            GameObject go = Instantiate(inventoryButtonsPrefab) as GameObject;
+            GameObject go = Instantiate(inventoryButtonsPrefab);
             go.transform.SetParent(InventoryUIList, false);
             go.transform.SetAsFirstSibling();
 
