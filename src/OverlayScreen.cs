@@ -105,7 +105,7 @@ public class OverlayScreen
     {
         if (currentAlpha > 0.0f)
         {
-            currentAlpha -= Time.deltaTime * fadeSpeed; ;
+            currentAlpha -= Time.deltaTime * fadeSpeed;
         }
         else
         {
